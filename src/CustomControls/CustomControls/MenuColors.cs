@@ -1,0 +1,10 @@
+namespace CustomControls
+{
+    public enum ColorSchemes
+    {
+        Outlook2003,
+        Outlook2007,
+        Custom = 3,
+        Modern = 2
+    }
+}

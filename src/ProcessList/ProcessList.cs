@@ -1,0 +1,2563 @@
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+namespace CustomControls.ProcessList
+{
+	public class ProcessList : UserControl
+	{
+		public static int ItemImageDimension = 16;
+		public static int ItemImageButtonWidth = 20;
+		public static int ItemInfoOffset = 3;
+		public bool IsResizing;
+
+		public bool CanGrow;
+
+		public bool CanShrink;
+
+		public static int MaxItems = 20;
+
+		public Image HeaderImage;
+
+		public ProcessListItem _RunningItem;
+
+		public VScrollBar _Scrollbar;
+
+		public DataGridView _DataGrid;
+
+		public string ItemInfoToolTipText;
+
+		private ToolTip oToolTip;
+
+		private ContextMenuStrip oContextMenuStrip;
+
+		private int _ItemHeight;
+
+		private int _HeaderHeight;
+
+		private string _Text;
+
+		private bool _ShowGrip;
+
+		private bool _PauseEnable;
+
+		private bool _Enabled;
+
+		private ProcessListItemCollection _Items;
+
+		private ProcessListItem _HoveringItem;
+
+		private bool _DropDownHovering;
+
+		private Font _HeaderFont;
+
+		private Font _ItemFont;
+
+		private Icon _GripIcon;
+
+		private Icon _DropDownIcon;
+
+		private Image _RemoveImage;
+
+		private Image _RetryImage;
+
+		private Image _PauseImage;
+
+		private Image _InfoImage;
+
+		private ColorSchemes _ColorScheme;
+
+		private Color _LineColor;
+
+		private Color _ForeColor;
+
+		private Color _HeaderColorPassive1;
+
+		private Color _HeaderColorPassive2;
+
+		private Color _HeaderColorPassive3;
+
+		private Color _HeaderColorPassive4;
+
+		private Color _ItemColorHighlight1;
+
+		private Color _ItemColorHighlight2;
+
+		private Color _ItemColorHighlight3;
+
+		private Color _ItemColorHighlight4;
+
+		private Color _HeaderColorHover1;
+
+		private Color _HeaderColorHover2;
+
+		private Color _HeaderColorHover3;
+
+		private Color _HeaderColorHover4;
+
+		private Color _ItemColorPassive1;
+
+		private Color _ItemColorPassive2;
+
+		private Color _ItemColorPassive3;
+
+		private Color _ItemColorPassive4;
+
+		private Color _ItemColorHover1;
+
+		private Color _ItemColorHover2;
+
+		private Color _ItemColorHover3;
+
+		private Color _ItemColorHover4;
+
+		private Color _ItemColorRunning1;
+
+		private Color _ItemColorRunning2;
+
+		private Color _ItemColorRunning3;
+
+		private Color _ItemColorRunning4;
+
+		private Color _ItemColorRunningHover1;
+
+		private Color _ItemColorRunningHover2;
+
+		private Color _ItemColorRunningHover3;
+
+		private Color _ItemColorRunningHover4;
+
+		private Color _ItemButtonColorPassive1;
+
+		private Color _ItemButtonColorPassive2;
+
+		private Color _ItemButtonColorPassive3;
+
+		private Color _ItemButtonColorPassive4;
+
+		private Color _ItemButtonColorHover1;
+
+		private Color _ItemButtonColorHover2;
+
+		private Color _ItemButtonColorHover3;
+
+		private Color _ItemButtonColorHover4;
+
+		private Color _ItemButtonColorRunning1;
+
+		private Color _ItemButtonColorRunning2;
+
+		private Color _ItemButtonColorRunning3;
+
+		private Color _ItemButtonColorRunning4;
+
+		private Color _ItemButtonColorRunningHover1;
+
+		private Color _ItemButtonColorRunningHover2;
+
+		private Color _ItemButtonColorRunningHover3;
+
+		private Color _ItemButtonColorRunningHover4;
+
+		private Container components;
+
+		private EventHandler _RemoveAllClicked;
+
+		private EventHandler _RemoveItemClicked;
+
+		private EventHandler _RetryAllClicked;
+
+		private EventHandler _RetryItemClicked;
+
+		private EventHandler _PauseAllClicked;
+
+		private EventHandler _ItemInfoClicked;
+
+		private EventHandler _DisabledClicked;
+
+		[Category("Data")]
+		[Description("The collection of ProcessListItems to show")]
+		public ProcessListItemCollection Items
+		{
+			get
+			{
+				ProcessListItemCollection processListItemCollection;
+				processListItemCollection = this._Items;
+				return processListItemCollection;
+			}
+			set
+			{
+				int num = 0;
+				while (num < value.Count)
+				{
+					this._Items.Add(value.Item(num));
+					num++;
+				}
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("The grip icon for the grip bar")]
+		public Icon GripIcon
+		{
+			get
+			{
+				Icon icon;
+				icon = this._GripIcon;
+				return icon;
+			}
+			set
+			{
+				this._GripIcon = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("The drop down icon for the menu button")]
+		public Icon DropDownIcon
+		{
+			get
+			{
+				Icon icon;
+				icon = this._DropDownIcon;
+				return icon;
+			}
+			set
+			{
+				this._DropDownIcon = value;
+				this.Invalidate();
+			}
+		}
+
+		[Description("The remove image used for items")]
+		[Category("Appearance")]
+		public Image RemoveImage
+		{
+			get
+			{
+				Image image;
+				image = this._RemoveImage;
+				return image;
+			}
+			set
+			{
+				this._RemoveImage = value;
+				this.Invalidate();
+			}
+		}
+
+		[Description("The retry image used for items")]
+		[Category("Appearance")]
+		public Image RetryImage
+		{
+			get
+			{
+				Image image;
+				image = this._RetryImage;
+				return image;
+			}
+			set
+			{
+				this._RetryImage = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("The pause image used for items")]
+		public Image PauseImage
+		{
+			get
+			{
+				Image image;
+				image = this._PauseImage;
+				return image;
+			}
+			set
+			{
+				this._PauseImage = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("The pause image used in the menu")]
+		public Image InfoImage
+		{
+			get
+			{
+				Image image;
+				image = this._InfoImage;
+				return image;
+			}
+			set
+			{
+				this._InfoImage = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("The line color")]
+		public Color LineColor
+		{
+			get
+			{
+				Color color;
+				color = this._LineColor;
+				return color;
+			}
+			set
+			{
+				this._LineColor = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("The font for the item text")]
+		public Font ItemFont
+		{
+			get
+			{
+				Font font;
+				font = this._ItemFont;
+				return font;
+			}
+			set
+			{
+				this._ItemFont = value;
+				this.Invalidate();
+			}
+		}
+
+		[Description("The font for the header text")]
+		[Category("Appearance")]
+		public Font HeaderFont
+		{
+			get
+			{
+				Font font;
+				font = this._HeaderFont;
+				return font;
+			}
+			set
+			{
+				this._HeaderFont = value;
+				this.Invalidate();
+			}
+		}
+
+		[DefaultValue(20)]
+		[Description("The height of the items")]
+		[Category("Appearance")]
+		public int ItemHeight
+		{
+			get
+			{
+				int num;
+				num = this._ItemHeight;
+				return num;
+			}
+			set
+			{
+				if (value >= 8)
+				{
+					this._ItemHeight = value;
+				}
+				else
+				{
+					this._ItemHeight = 8;
+				}
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[DefaultValue(24)]
+		[Description("The height of the header")]
+		public int HeaderHeight
+		{
+			get
+			{
+				int num;
+				num = this._HeaderHeight;
+				return num;
+			}
+			set
+			{
+				if (value >= 12)
+				{
+					this._HeaderHeight = value;
+				}
+				else
+				{
+					this._HeaderHeight = 12;
+				}
+				this.Invalidate();
+			}
+		}
+
+		[Description("The header text")]
+		[DefaultValue("My Process List")]
+		[Category("Appearance")]
+		public string HeaderText
+		{
+			get
+			{
+				string str;
+				str = this._Text;
+				return str;
+			}
+			set
+			{
+				this._Text = value;
+				this.Invalidate();
+			}
+		}
+
+		[DefaultValue(ColorSchemes.Modern)]
+		[Category("Appearance")]
+		[Description("The color scheme for the control. Choose Custom to use your own colors")]
+		public ColorSchemes ColorScheme
+		{
+			get
+			{
+				ColorSchemes colorScheme;
+				colorScheme = this._ColorScheme;
+				return colorScheme;
+			}
+			set
+			{
+				this._ColorScheme = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 1 of the item")]
+		public Color ItemColorPassive1
+		{
+			get
+			{
+				Color color;
+				color = this._ItemColorPassive1;
+				return color;
+			}
+			set
+			{
+				this._ItemColorPassive1 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 2 of the item")]
+		public Color ItemColorPassive2
+		{
+			get
+			{
+				Color color;
+				color = this._ItemColorPassive2;
+				return color;
+			}
+			set
+			{
+				this._ItemColorPassive2 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Description("Color 3 of the item")]
+		[Category("Appearance")]
+		public Color ItemColorPassive3
+		{
+			get
+			{
+				Color color;
+				color = this._ItemColorPassive3;
+				return color;
+			}
+			set
+			{
+				this._ItemColorPassive3 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 4 of the item")]
+		public Color ItemColorPassive4
+		{
+			get
+			{
+				Color color;
+				color = this._ItemColorPassive4;
+				return color;
+			}
+			set
+			{
+				this._ItemColorPassive4 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 1 of the item while highlighted")]
+		public Color ItemColorHighlight1
+		{
+			get
+			{
+				Color color;
+				color = this._ItemColorHighlight1;
+				return color;
+			}
+			set
+			{
+				this._ItemColorHighlight1 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Description("Color 2 of the item while highlighted")]
+		[Category("Appearance")]
+		public Color ItemColorHighlight2
+		{
+			get
+			{
+				Color color;
+				color = this._ItemColorHighlight2;
+				return color;
+			}
+			set
+			{
+				this._ItemColorHighlight2 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 3 of the item while highlighted")]
+		public Color ItemColorHighlight3
+		{
+			get
+			{
+				Color color;
+				color = this._ItemColorHighlight3;
+				return color;
+			}
+			set
+			{
+				this._ItemColorHighlight3 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Description("Color 4 of the item while highlighted")]
+		[Category("Appearance")]
+		public Color ItemColorHighlight4
+		{
+			get
+			{
+				Color color;
+				color = this._ItemColorHighlight4;
+				return color;
+			}
+			set
+			{
+				this._ItemColorHighlight4 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 1 of the item while hovered over")]
+		public Color ItemColorHover1
+		{
+			get
+			{
+				Color color;
+				color = this._ItemColorHover1;
+				return color;
+			}
+			set
+			{
+				this._ItemColorHover1 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 2 of the item while hovered over")]
+		public Color ItemColorHover2
+		{
+			get
+			{
+				Color color;
+				color = this._ItemColorHover2;
+				return color;
+			}
+			set
+			{
+				this._ItemColorHover2 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 3 of the item while hovered over")]
+		public Color ItemColorHover3
+		{
+			get
+			{
+				Color color;
+				color = this._ItemColorHover3;
+				return color;
+			}
+			set
+			{
+				this._ItemColorHover3 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 4 of the item while hovered over")]
+		public Color ItemColorHover4
+		{
+			get
+			{
+				Color color;
+				color = this._ItemColorHover4;
+				return color;
+			}
+			set
+			{
+				this._ItemColorHover4 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Description("Color 1 of the item button")]
+		[Category("Appearance")]
+		public Color ItemButtonColorPassive1
+		{
+			get
+			{
+				Color color;
+				color = this._ItemButtonColorPassive1;
+				return color;
+			}
+			set
+			{
+				this._ItemButtonColorPassive1 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 2 of the item button")]
+		public Color ItemButtonColorPassive2
+		{
+			get
+			{
+				Color color;
+				color = this._ItemButtonColorPassive2;
+				return color;
+			}
+			set
+			{
+				this._ItemButtonColorPassive2 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Description("Color 3 of the item button")]
+		[Category("Appearance")]
+		public Color ItemButtonColorPassive3
+		{
+			get
+			{
+				Color color;
+				color = this._ItemButtonColorPassive3;
+				return color;
+			}
+			set
+			{
+				this._ItemButtonColorPassive3 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 4 of the item button")]
+		public Color ItemButtonColorPassive4
+		{
+			get
+			{
+				Color color;
+				color = this._ItemButtonColorPassive4;
+				return color;
+			}
+			set
+			{
+				this._ItemButtonColorPassive4 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 1 of the header and menu button")]
+		public Color HeaderColorPassive1
+		{
+			get
+			{
+				Color color;
+				color = this._HeaderColorPassive1;
+				return color;
+			}
+			set
+			{
+				this._HeaderColorPassive1 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Description("Color 2 of the header and menu button")]
+		[Category("Appearance")]
+		public Color HeaderColorPassive2
+		{
+			get
+			{
+				Color color;
+				color = this._HeaderColorPassive2;
+				return color;
+			}
+			set
+			{
+				this._HeaderColorPassive2 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 3 of the header and menu button")]
+		public Color HeaderColorPassive3
+		{
+			get
+			{
+				Color color;
+				color = this._HeaderColorPassive3;
+				return color;
+			}
+			set
+			{
+				this._HeaderColorPassive3 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 4 of the header and menu button")]
+		public Color HeaderColorPassive4
+		{
+			get
+			{
+				Color color;
+				color = this._HeaderColorPassive4;
+				return color;
+			}
+			set
+			{
+				this._HeaderColorPassive4 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 1 of the menu button while hovered over")]
+		public Color HeaderColorHover1
+		{
+			get
+			{
+				Color color;
+				color = this._HeaderColorHover1;
+				return color;
+			}
+			set
+			{
+				this._HeaderColorHover1 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Description("Color 2 of the menu button while hovered over")]
+		[Category("Appearance")]
+		public Color HeaderColorHover2
+		{
+			get
+			{
+				Color color;
+				color = this._HeaderColorHover2;
+				return color;
+			}
+			set
+			{
+				this._HeaderColorHover2 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 3 of the menu button while hovered over")]
+		public Color HeaderColorHover3
+		{
+			get
+			{
+				Color color;
+				color = this._HeaderColorHover3;
+				return color;
+			}
+			set
+			{
+				this._HeaderColorHover3 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 4 of the menu button while hovered over")]
+		public Color HeaderColorHover4
+		{
+			get
+			{
+				Color color;
+				color = this._HeaderColorHover4;
+				return color;
+			}
+			set
+			{
+				this._HeaderColorHover4 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Description("The color of the border")]
+		[Category("Appearance")]
+		public Color BorderColor
+		{
+			get
+			{
+				Color color;
+				color = this._LineColor;
+				return color;
+			}
+			set
+			{
+			}
+		}
+
+		[Category("Appearance")]
+		[DefaultValue(true)]
+		[Description("Determines whether the grip bar is shown")]
+		public bool ShowGrip
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				bool flag;
+				flag = this._ShowGrip;
+				return flag;
+			}
+			[param: MarshalAs(UnmanagedType.U1)]
+			set
+			{
+				this._ShowGrip = value;
+				this.Invalidate();
+			}
+		}
+
+		[DefaultValue(true)]
+		[Category("Appearance")]
+		[Description("Determines whether the items can be paused")]
+		public bool PauseEnable
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				bool flag;
+				flag = this._PauseEnable;
+				return flag;
+			}
+			[param: MarshalAs(UnmanagedType.U1)]
+			set
+			{
+				this._PauseEnable = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Operation")]
+		[Description("Enables or disables the control")]
+		[DefaultValue(true)]
+		public new bool Enabled
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				bool flag;
+				flag = this._Enabled;
+				return flag;
+			}
+			[param: MarshalAs(UnmanagedType.U1)]
+			set
+			{
+				if (this._Enabled != value)
+				{
+					this._Enabled = value;
+					this.Invalidate();
+				}
+			}
+		}
+
+		public ProcessList()
+		{
+			bool flag = false;
+			try
+			{
+				this.InitializeComponent();
+				this.ProcessList_Setup();
+				flag = true;
+			}
+			finally
+			{
+				if (!flag)
+				{
+					base.Dispose(true);
+				}
+			}
+		}
+
+		private void Dispose()
+		{
+			if (this.components != null)
+			{
+				IDisposable disposable = this.components;
+				if (disposable != null)
+				{
+					disposable.Dispose();
+				}
+			}
+		}
+
+		private void InitializeComponent()
+		{
+			this.SuspendLayout();
+			this.ResumeLayout(false);
+		}
+
+		[Description("Event when the remove all menu item is clicked")]
+		[Category("Action")]
+		public event EventHandler RemoveAllClicked
+		{
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add
+			{
+				this._RemoveAllClicked = (EventHandler)Delegate.Combine(this._RemoveAllClicked, value);
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove
+			{
+				this._RemoveAllClicked = (EventHandler)Delegate.Remove(this._RemoveAllClicked, value);
+			}
+		}
+
+		[SpecialName]
+		protected void raise_RemoveAllClicked(object value0, EventArgs value1)
+		{
+			EventHandler eventHandler = null;
+			eventHandler = this._RemoveAllClicked;
+			if (eventHandler != null)
+			{
+				eventHandler(value0, value1);
+			}
+		}
+
+		[Description("Event when an items remove button is clicked")]
+		[Category("Action")]
+		public event EventHandler RemoveItemClicked
+		{
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add
+			{
+				this._RemoveItemClicked = (EventHandler)Delegate.Combine(this._RemoveItemClicked, value);
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove
+			{
+				this._RemoveItemClicked = (EventHandler)Delegate.Remove(this._RemoveItemClicked, value);
+			}
+		}
+
+		[SpecialName]
+		protected void raise_RemoveItemClicked(object value0, EventArgs value1)
+		{
+			EventHandler eventHandler = null;
+			eventHandler = this._RemoveItemClicked;
+			if (eventHandler != null)
+			{
+				eventHandler(value0, value1);
+			}
+		}
+
+		[Category("Action")]
+		[Description("Event when the retry all menu item is clicked")]
+		public event EventHandler RetryAllClicked
+		{
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add
+			{
+				this._RetryAllClicked = (EventHandler)Delegate.Combine(this._RetryAllClicked, value);
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove
+			{
+				this._RetryAllClicked = (EventHandler)Delegate.Remove(this._RetryAllClicked, value);
+			}
+		}
+
+		[SpecialName]
+		protected void raise_RetryAllClicked(object value0, EventArgs value1)
+		{
+			EventHandler eventHandler = null;
+			eventHandler = this._RetryAllClicked;
+			if (eventHandler != null)
+			{
+				eventHandler(value0, value1);
+			}
+		}
+
+		[Description("Event when an items retry button is clicked")]
+		[Category("Action")]
+		public event EventHandler RetryItemClicked
+		{
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add
+			{
+				this._RetryItemClicked = (EventHandler)Delegate.Combine(this._RetryItemClicked, value);
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove
+			{
+				this._RetryItemClicked = (EventHandler)Delegate.Remove(this._RetryItemClicked, value);
+			}
+		}
+
+		[SpecialName]
+		protected void raise_RetryItemClicked(object value0, EventArgs value1)
+		{
+			EventHandler eventHandler = null;
+			eventHandler = this._RetryItemClicked;
+			if (eventHandler != null)
+			{
+				eventHandler(value0, value1);
+			}
+		}
+
+		[Description("Event when the pause all menu item is clicked")]
+		[Category("Action")]
+		public event EventHandler PauseAllClicked
+		{
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add
+			{
+				this._PauseAllClicked = (EventHandler)Delegate.Combine(this._PauseAllClicked, value);
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove
+			{
+				this._PauseAllClicked = (EventHandler)Delegate.Remove(this._PauseAllClicked, value);
+			}
+		}
+
+		[SpecialName]
+		protected void raise_PauseAllClicked(object value0, EventArgs value1)
+		{
+			EventHandler eventHandler = null;
+			eventHandler = this._PauseAllClicked;
+			if (eventHandler != null)
+			{
+				eventHandler(value0, value1);
+			}
+		}
+
+		[Category("Action")]
+		[Description("Event when an items info button is clicked")]
+		public event EventHandler ItemInfoClicked
+		{
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add
+			{
+				this._ItemInfoClicked = (EventHandler)Delegate.Combine(this._ItemInfoClicked, value);
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove
+			{
+				this._ItemInfoClicked = (EventHandler)Delegate.Remove(this._ItemInfoClicked, value);
+			}
+		}
+
+		[SpecialName]
+		protected void raise_ItemInfoClicked(object value0, EventArgs value1)
+		{
+			EventHandler eventHandler = null;
+			eventHandler = this._ItemInfoClicked;
+			if (eventHandler != null)
+			{
+				eventHandler(value0, value1);
+			}
+		}
+
+		[Category("Action")]
+		[Description("Event when the user clicks the control while it is disabled")]
+		public event EventHandler DisabledClicked
+		{
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add
+			{
+				this._DisabledClicked = (EventHandler)Delegate.Combine(this._DisabledClicked, value);
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove
+			{
+				this._DisabledClicked = (EventHandler)Delegate.Remove(this._DisabledClicked, value);
+			}
+		}
+
+		[SpecialName]
+		protected void raise_DisabledClicked(object value0, EventArgs value1)
+		{
+			EventHandler eventHandler = null;
+			eventHandler = this._DisabledClicked;
+			if (eventHandler != null)
+			{
+				eventHandler(value0, value1);
+			}
+		}
+
+		private void ProcessList_Setup()
+		{
+			Assembly executingAssembly = null;
+			executingAssembly = Assembly.GetExecutingAssembly();
+			this.SetStyle(ControlStyles.AllPaintingInWmPaint, true);
+			this.SetStyle(ControlStyles.OptimizedDoubleBuffer, true);
+			this.SetStyle(ControlStyles.ResizeRedraw, true);
+			this._Scrollbar = new VScrollBar();
+			this._Scrollbar.SmallChange = 1;
+			this._Scrollbar.LargeChange = 1;
+			this._Scrollbar.Scroll += new ScrollEventHandler(this.ProcessList_ScrollbarScroll);
+			this._Items = new ProcessListItemCollection(this);
+			this.GripIcon = new Icon(executingAssembly.GetManifestResourceStream("Grip.ico"));
+			this.DropDownIcon = new Icon(executingAssembly.GetManifestResourceStream("DropDown.ico"));
+			this.PauseImage = Image.FromStream(executingAssembly.GetManifestResourceStream("pause.png"));
+			this.RemoveImage = Image.FromStream(executingAssembly.GetManifestResourceStream("remove.png"));
+			this.RetryImage = Image.FromStream(executingAssembly.GetManifestResourceStream("refresh.png"));
+			this.InfoImage = Image.FromStream(executingAssembly.GetManifestResourceStream("info.png"));
+			this.oToolTip = new ToolTip();
+			this.oToolTip.InitialDelay = 800;
+			this.oToolTip.ReshowDelay = 1;
+			this.oToolTip.Tag = "";
+			this.Paint += new PaintEventHandler(this.ProcessList_Paint);
+			this.MouseClick += new MouseEventHandler(this.ProcessList_MouseClick);
+			this.MouseDoubleClick += new MouseEventHandler(this.ProcessList_MouseDoubleClick);
+			this.MouseDown += new MouseEventHandler(this.ProcessList_MouseDown);
+			this.MouseLeave += new EventHandler(this.ProcessList_MouseLeave);
+			this.MouseUp += new MouseEventHandler(this.ProcessList_MouseUp);
+			this.MouseMove += new MouseEventHandler(this.ProcessList_MouseMove);
+			this.MouseWheel += new MouseEventHandler(this.ProcessList_MouseWheel);
+			this.Controls.Add(this._Scrollbar);
+			this.ItemInfoToolTipText = "Click for information";
+			this.ColorScheme = ColorSchemes.Modern;
+			this.ItemHeight = 20;
+			this.HeaderHeight = 24;
+			this.HeaderText = "My Process List";
+			this.ShowGrip = true;
+			this.PauseEnable = true;
+			this._Enabled = true;
+			base.Width = 80;
+			this._Scrollbar.Width = 17;
+		}
+
+		public void ProcessList_MouseClick(object c, MouseEventArgs e)
+		{
+			ProcessListItem item = null;
+			base.Focus();
+			if (!this._Enabled)
+			{
+				this.raise_DisabledClicked(this, null);
+			}
+			else if (this.GetDropDownRectangle().Contains(e.X, e.Y))
+			{
+				this.CreateContextMenu();
+			}
+			else if (this.GetItem(e.X, e.Y) != null)
+			{
+				item = this.GetItem(e.X, e.Y);
+				if (e.X >= ProcessList.ItemImageButtonWidth)
+				{
+					if (this.InfoImage != null)
+					{
+						Rectangle itemInfoImageRectangle = this.GetItemInfoImageRectangle(this.Items.IndexOf(item) - this._Scrollbar.Value);
+						if (itemInfoImageRectangle.Contains(e.X, e.Y) && e.Button == MouseButtons.Left)
+						{
+							this.raise_ItemInfoClicked(this, new ProcessListEventArgs(item));
+						}
+					}
+				}
+				else if (e.Button == MouseButtons.Left)
+				{
+					if (item.Failed)
+					{
+						this.raise_RetryItemClicked(this, new ProcessListEventArgs(item));
+					}
+					else if (!item.Running)
+					{
+						this.raise_RemoveItemClicked(this, new ProcessListEventArgs(item));
+					}
+				}
+				else if (e.Button == MouseButtons.Right)
+				{
+					this.Invalidate();
+				}
+			}
+		}
+
+		public void ProcessList_MouseDoubleClick(object c, MouseEventArgs e)
+		{
+			if (this.GetDropDownRectangle().Contains(e.X, e.Y))
+			{
+				this.CreateContextMenu();
+			}
+			else if (this.InfoImage != null && this.GetItem(e.X, e.Y) != null && e.Button == MouseButtons.Left)
+			{
+				this.raise_ItemInfoClicked(this, new ProcessListEventArgs(this.GetItem(e.X, e.Y)));
+			}
+		}
+
+		public void ProcessList_MouseDown(object c, MouseEventArgs e)
+		{
+			this.IsResizing = this.GetGripRectangle().Contains(e.X, e.Y);
+		}
+
+		public void ProcessList_MouseLeave(object c, EventArgs e)
+		{
+			if (this._HoveringItem != null)
+			{
+				this._HoveringItem = null;
+				this.Invalidate();
+			}
+			if (this._DropDownHovering)
+			{
+				this._DropDownHovering = false;
+				this.Invalidate();
+			}
+		}
+
+		public void ProcessList_MouseMove(object c, MouseEventArgs e)
+		{
+			ProcessListItem item;
+			ProcessListItem hoveringItem = null;
+			int num;
+			int num2;
+			int num3;
+			Rectangle rectangle;
+			Rectangle rectangle1;
+			Rectangle rectangle2;
+			Rectangle rectangle3;
+			item = null;
+			this._DropDownHovering = false;
+			hoveringItem = this._HoveringItem;
+			this._HoveringItem = null;
+			if (!this.IsResizing)
+			{
+				rectangle3 = this.GetGripRectangle();
+				if (!rectangle3.Contains(e.X, e.Y))
+				{
+					rectangle2 = this.GetDropDownRectangle();
+					if (rectangle2.Contains(e.X, e.Y))
+					{
+						this.Cursor = Cursors.Hand;
+						this._DropDownHovering = true;
+						if (!this.oToolTip.Tag.Equals("Options"))
+						{
+							this.oToolTip.Active = false;
+							this.oToolTip.Active = true;
+							this.oToolTip.SetToolTip(this, "Options");
+							this.oToolTip.Tag = "Options";
+						}
+					}
+					else
+					{
+						item = this.GetItem(e.X, e.Y);
+						if (item != null)
+						{
+							int num4 = this.Items.IndexOf(item);
+							if (e.X >= ProcessList.ItemImageButtonWidth || item.Running)
+							{
+								if (this.InfoImage != null && this.GetItemInfoImageRectangle(num4 - this._Scrollbar.Value).Contains(e.X, e.Y))
+								{
+									this.Cursor = Cursors.Hand;
+									if (hoveringItem == item)
+									{
+										if (!this.oToolTip.Tag.Equals("ItemInfo"))
+										{
+											this.oToolTip.Active = false;
+											this.oToolTip.Active = true;
+											this.oToolTip.SetToolTip(this, this.ItemInfoToolTipText);
+											this.oToolTip.Tag = "ItemInfo";
+										}
+									}
+									else
+									{
+										this.oToolTip.Tag = "";
+									}
+								}
+								else
+								{
+									rectangle1 = this.GetItemRectangle(num4 - this._Scrollbar.Value);
+									if (rectangle1.Contains(e.X, e.Y))
+									{
+										this.Cursor = Cursors.Default;
+										if (hoveringItem != item)
+										{
+											this.oToolTip.Tag = "";
+										}
+										else if (!this.oToolTip.Tag.Equals("ItemText"))
+										{
+											this.oToolTip.Active = false;
+											this.oToolTip.Active = true;
+											this.oToolTip.SetToolTip(this, item.Text);
+											this.oToolTip.Tag = "ItemText";
+										}
+									}
+								}
+							}
+							else
+							{
+								this.Cursor = Cursors.Hand;
+								if (hoveringItem == item)
+								{
+									if (!this.oToolTip.Tag.Equals("ItemButton"))
+									{
+										this.oToolTip.Active = false;
+										this.oToolTip.Active = true;
+										if (!item.Failed)
+										{
+											this.oToolTip.SetToolTip(this, "Click to remove");
+										}
+										else
+										{
+											this.oToolTip.SetToolTip(this, "Click to retry");
+										}
+										this.oToolTip.Tag = "ItemButton";
+									}
+								}
+								else
+								{
+									this.oToolTip.Tag = "";
+								}
+							}
+							this._HoveringItem = item;
+						}
+						else
+						{
+							this.Cursor = Cursors.Default;
+							this.oToolTip.Active = false;
+							this.oToolTip.Tag = "";
+						}
+					}
+				}
+				else
+				{
+					this.Cursor = Cursors.SizeNS;
+				}
+			}
+			else
+			{
+				if (e.Y < this.Height - 1)
+				{
+					if (this.CanShrink)
+					{
+						base.Height--;
+					}
+				}
+				else if (e.Y > this.Height + 1 && this.CanGrow)
+				{
+					base.Height++;
+				}
+				rectangle = this.GetHeaderRectangle();
+				rectangle1 = this.GetGripRectangle();
+				num3 = (int)Math.Floor((double)((this.Height - rectangle.Height - rectangle1.Height) / this.ItemHeight));
+				if (num3 > 2)
+				{
+					num2 = 1;
+				}
+				else
+				{
+					num2 = 0;
+				}
+				this.CanShrink = num2 != 0;
+				if (num3 < ProcessList.MaxItems)
+				{
+					num = 1;
+				}
+				else
+				{
+					num = 0;
+				}
+				this.CanGrow = num != 0;
+				this.Cursor = Cursors.SizeNS;
+			}
+			this.Invalidate();
+		}
+
+		public void ProcessList_MouseUp(object c, MouseEventArgs e)
+		{
+			this.IsResizing = false;
+			this.Cursor = Cursors.Default;
+		}
+
+		public void ProcessList_MouseWheel(object c, MouseEventArgs e)
+		{
+			int num1;
+			int num2;
+			if (e.Delta <= 0)
+			{
+				if (e.Delta < 0)
+				{
+					if (this._Scrollbar.Value < this._Scrollbar.Maximum)
+					{
+						num2 = this._Scrollbar.Value;
+						num2 = num2 + 1;
+						this._Scrollbar.Value = num2;
+					}
+					this.Invalidate();
+				}
+				return;
+			}
+			if (this._Scrollbar.Value > 0)
+			{
+				num1 = this._Scrollbar.Value;
+				num1 = num1 - 1;
+				this._Scrollbar.Value = num1;
+			}
+			this.Invalidate();
+		}
+
+		public void ProcessList_Paint(object c, PaintEventArgs e)
+		{
+			Graphics graphics;
+			int clientSize;
+			Bitmap bitmap = null;
+			graphics = null;
+			bitmap = new Bitmap(this.Width, this.Height);
+			graphics = Graphics.FromImage(bitmap);
+			if (this._Scrollbar.Top != this.GetHeaderRectangle().Height + 1)
+			{
+				this._Scrollbar.Top = this.GetHeaderRectangle().Height + 1;
+			}
+			Rectangle headerRectangle = this.GetHeaderRectangle();
+			Rectangle gripRectangle = this.GetGripRectangle();
+			clientSize = this.Height - headerRectangle.Height - gripRectangle.Height - 1;
+			if (this._Scrollbar.Height != clientSize)
+			{
+				this._Scrollbar.Height = clientSize;
+			}
+			if (this._Scrollbar.Left != this.Width - 18)
+			{
+				this._Scrollbar.Left = this.Width - this._Scrollbar.Width - 1;
+			}
+			this._Scrollbar.Minimum = 0;
+			int count = this.Items.Count - clientSize / this.ItemHeight;
+			if (count <= 0)
+			{
+				this._Scrollbar.Enabled = false;
+				this._Scrollbar.Maximum = 0;
+			}
+			else
+			{
+				this._Scrollbar.Enabled = true;
+				this._Scrollbar.Maximum = count;
+			}
+			int num1 = 0;
+			while (num1 < this.Items.Count)
+			{
+				if (num1 * this.ItemHeight >= clientSize)
+				{
+					break;
+				}
+				this.PaintItem(num1 + this._Scrollbar.Value, graphics);
+				num1++;
+			}
+			graphics.DrawLine(new Pen(this.GetLineColor()), 0, 0, 0, this.Height);
+			graphics.DrawLine(new Pen(this.GetLineColor()), this.Width - 1, 0, this.Width - 1, this.Height);
+			if (this.ShowGrip)
+			{
+				this.PaintGripRectangle(graphics);
+			}
+			this.PaintHeader(graphics);
+			graphics.DrawLine(new Pen(this.GetLineColor()), 0, this.Height - 1, this.Width - 1, this.Height - 1);
+			e.Graphics.DrawImage(bitmap, 0, 0);
+			if (bitmap != null)
+			{
+				bitmap.Dispose();
+			}
+			if (graphics != null)
+			{
+				graphics.Dispose();
+			}
+		}
+
+		public void ProcessList_ScrollbarScroll(object c, ScrollEventArgs e)
+		{
+			base.Focus();
+			this.Invalidate();
+		}
+
+		public void UpdateItem(ProcessListItem item)
+		{
+			this.PaintItem(this.Items.IndexOf(item), base.CreateGraphics());
+		}
+
+		private void PaintHeader(Graphics c)
+		{
+			Icon dropDownIcon = null;
+			Rectangle rectangle;
+			Color color;
+			Rectangle headerRectangle;
+			Rectangle rectangle1;
+			Rectangle dropDownRectangle;
+			Rectangle rectangle2;
+			Rectangle rectangle4;
+			Color headerColor1 = this.GetHeaderColor(ItemState.Passive, 3);
+			Color headerColor2 = this.GetHeaderColor(ItemState.Passive, 2);
+			Color headerColor3 = this.GetHeaderColor(ItemState.Passive, 1);
+			Color headerColor4 = this.GetHeaderColor(ItemState.Passive, 0);
+			Rectangle rectangle6 = this.GetHeaderRectangle();
+			this.FillItem(rectangle6, c, headerColor4, headerColor3, headerColor2, headerColor1);
+			if (!this._DropDownHovering)
+			{
+				Color color5 = this.GetHeaderColor(ItemState.Passive, 3);
+				Color color6 = this.GetHeaderColor(ItemState.Passive, 2);
+				Color color7 = this.GetHeaderColor(ItemState.Passive, 1);
+				Color color8 = this.GetHeaderColor(ItemState.Passive, 0);
+				dropDownRectangle = this.GetDropDownRectangle();
+				this.FillItem(dropDownRectangle, c, color8, color7, color6, color5);
+			}
+			else
+			{
+				Color headerColor5 = this.GetHeaderColor(ItemState.Hovering, 3);
+				Color color9 = this.GetHeaderColor(ItemState.Hovering, 2);
+				Color color10 = this.GetHeaderColor(ItemState.Hovering, 1);
+				Color color11 = this.GetHeaderColor(ItemState.Hovering, 0);
+				rectangle1 = this.GetDropDownRectangle();
+				this.FillItem(rectangle1, c, color11, color10, color9, headerColor5);
+			}
+			if (this.DropDownIcon != null)
+			{
+				dropDownIcon = this.DropDownIcon;
+				Rectangle dropDownRectangle2 = this.GetDropDownRectangle();
+				Rectangle rectangle7 = this.GetDropDownRectangle();
+				Rectangle dropDownRectangle3 = this.GetDropDownRectangle();
+				Rectangle dropDownRectangle4 = this.GetDropDownRectangle();
+				headerRectangle = new Rectangle(dropDownRectangle3.X + (dropDownRectangle4.Width / 2 - dropDownIcon.Width / 2), dropDownRectangle2.Y + (rectangle7.Height / 2 - dropDownIcon.Height / 2 + 1), dropDownIcon.Width, dropDownIcon.Height);
+				rectangle = headerRectangle;
+				c.DrawIcon(dropDownIcon, rectangle);
+			}
+			rectangle2 = this.GetDropDownRectangle();
+			rectangle2.Y = rectangle2.Y + 1;
+			rectangle2.Width = 2;
+			rectangle2.Height = rectangle2.Height - 2;
+			if (!this._DropDownHovering)
+			{
+				color = this.GetHeaderColor(ItemState.Passive, 0);
+				this.PaintButtonSeparator(rectangle2, c, color, true);
+			}
+			else
+			{
+				color = this.GetHeaderColor(ItemState.Hovering, 0);
+				this.PaintButtonSeparator(rectangle2, c, color, true);
+			}
+			rectangle4 = this.GetHeaderRectangle();
+			c.DrawRectangle(new Pen(this.GetLineColor()), rectangle4);
+			Rectangle rectangle8 = this.GetHeaderRectangle();
+			Rectangle rectangle9 = this.GetHeaderRectangle();
+			Rectangle dropDownRectangle5 = this.GetDropDownRectangle();
+			SizeF sizeF = c.MeasureString(this._Text, this.GetItemFont());
+			int left = rectangle8.Left + (int)((double)(rectangle9.Width - dropDownRectangle5.Width) - (double)sizeF.Width) / 2;
+			Rectangle rectangle10 = this.GetHeaderRectangle();
+			c.DrawString(this._Text, this.GetHeaderFont(), this.GetItemTextBrush(), (float)left, (float)(rectangle2.Top + (rectangle10.Height - 1) / 2 - (this.GetItemFont().Height - 1) / 2));
+		}
+
+		private void PaintItem(int i, Graphics g)
+		{
+			ProcessListItem item;
+			BufferedGraphics graphics = null;
+			item = null;
+			string empty = null;
+			Rectangle itemRectangle = this.GetItemRectangle(i - this._Scrollbar.Value);
+			if (itemRectangle.Width <= 0 || itemRectangle.Height <= 0)
+			{
+				return;
+			}
+			graphics = BufferedGraphicsManager.Current.Allocate(g, itemRectangle);
+			if (i >= this._Scrollbar.Value && i < this.Items.Count)
+			{
+				item = this.Items.Item(i);
+				itemRectangle.Width = ProcessList.ItemImageButtonWidth;
+				Color color = this.GetItemButtonColor(item, 3);
+				Color itemButtonColor = this.GetItemButtonColor(item, 2);
+				Color itemButtonColor1 = this.GetItemButtonColor(item, 1);
+				Color color1 = this.GetItemButtonColor(item, 0);
+				this.FillItem(itemRectangle, graphics.Graphics, color1, itemButtonColor1, itemButtonColor, color);
+				if (!item.Failed)
+				{
+					if (!item.Running && this.RemoveImage != null)
+					{
+						Rectangle rectangle = new Rectangle();
+						rectangle.Width = ProcessList.ItemImageDimension;
+						rectangle.Height = ProcessList.ItemImageDimension;
+						rectangle.X = (ProcessList.ItemImageButtonWidth - ProcessList.ItemImageDimension) / 2;
+						rectangle.Y = itemRectangle.Y + (int)Math.Floor((double)((this.ItemHeight - 1) / 2 - ProcessList.ItemImageDimension / 2));
+						graphics.Graphics.DrawImage(this.RemoveImage, rectangle);
+					}
+				}
+				else if (this.RetryImage != null)
+				{
+					Rectangle rectangle1 = new Rectangle();
+					rectangle1.Width = ProcessList.ItemImageDimension;
+					rectangle1.Height = ProcessList.ItemImageDimension;
+					rectangle1.X = (ProcessList.ItemImageButtonWidth - ProcessList.ItemImageDimension) / 2;
+					rectangle1.Y = itemRectangle.Y + (int)Math.Floor((double)((this.ItemHeight - 1) / 2 - ProcessList.ItemImageDimension / 2));
+					graphics.Graphics.DrawImage(this.RetryImage, rectangle1);
+				}
+				itemRectangle = this.GetItemRectangle(i - this._Scrollbar.Value);
+				itemRectangle.X = itemRectangle.X + ProcessList.ItemImageButtonWidth;
+				itemRectangle.Width = itemRectangle.Width - ProcessList.ItemImageButtonWidth;
+				Color itemColor = this.GetItemColor(item, 3);
+				Color itemColor1 = this.GetItemColor(item, 2);
+				Color itemColor2 = this.GetItemColor(item, 1);
+				Color itemColor3 = this.GetItemColor(item, 0);
+				this.FillItem(itemRectangle, graphics.Graphics, itemColor3, itemColor2, itemColor1, itemColor);
+				if (item == this._RunningItem)
+				{
+					this.DrawItemProgress(itemRectangle, graphics.Graphics, item.Progress);
+				}
+				if (this.InfoImage != null)
+				{
+					graphics.Graphics.DrawImage(this.InfoImage, this.GetItemInfoImageRectangle(i - this._Scrollbar.Value));
+				}
+				itemRectangle = this.GetItemRectangle(i - this._Scrollbar.Value);
+				itemRectangle.Width = 2;
+				itemRectangle.X = itemRectangle.X + (ProcessList.ItemImageButtonWidth - 2);
+				itemRectangle.Y = itemRectangle.Y + 1;
+				itemRectangle.Height = itemRectangle.Height - 3;
+				this.PaintButtonSeparator(itemRectangle, graphics.Graphics, this.GetItemButtonColor(item, 0), false);
+				Rectangle rectangle2 = this.GetItemRectangle(i - this._Scrollbar.Value);
+				int width = rectangle2.Width - ProcessList.ItemImageButtonWidth + 2;
+				if (this.InfoImage != null)
+				{
+					width = width - (ProcessList.ItemImageDimension + ProcessList.ItemInfoOffset);
+				}
+				SizeF sizeF = graphics.Graphics.MeasureString("...", this.GetItemFont());
+				int width1 = (int)sizeF.Width;
+				empty = "";
+				if (width > width1)
+				{
+					empty = item.Text;
+					SizeF sizeF1 = graphics.Graphics.MeasureString(empty, this.GetItemFont());
+					int width2 = (int)sizeF1.Width;
+					if (width2 > width - width1)
+					{
+						empty = empty.Remove(empty.Length * (width - width1) / width2);
+						do
+						{
+							SizeF sizeF2 = graphics.Graphics.MeasureString(empty, this.GetItemFont());
+							if (sizeF2.Width <= (float)(width - width1 - 2))
+							{
+								break;
+							}
+							empty = empty.Remove(empty.Length - 1);
+						}
+						while (true);
+					}
+					if (empty.Length < item.Text.Length)
+					{
+						empty = string.Concat(empty, "...");
+					}
+				}
+				itemRectangle = this.GetItemRectangle(i - this._Scrollbar.Value);
+				graphics.Graphics.DrawString(empty, this.GetItemFont(), this.GetItemTextBrush(), (float)(ProcessList.ItemImageButtonWidth + 3), (float)(itemRectangle.Y + (int)((float)(this.ItemHeight / 2 - (this.GetItemFont().Height / 2)) - 2f)));
+				itemRectangle = this.GetItemRectangle(i - this._Scrollbar.Value);
+				graphics.Graphics.DrawLine(new Pen(this.GetLineColor()), itemRectangle.X, itemRectangle.Y + itemRectangle.Height - 1, itemRectangle.X + itemRectangle.Width, itemRectangle.Y + itemRectangle.Height - 1);
+				graphics.Render();
+				if (graphics != null)
+				{
+					graphics.Dispose();
+				}
+			}
+		}
+
+		private void DrawItemProgress(Rectangle rect, Graphics g, int percent)
+		{
+			Brush brush;
+			Brush brush1 = null;
+			brush = null;
+			if (percent > 100)
+			{
+				percent = 100;
+			}
+			if (percent < 1)
+			{
+				return;
+			}
+			Rectangle itemProgressRectangle = this.GetItemProgressRectangle(rect);
+			itemProgressRectangle.Width = itemProgressRectangle.Width * percent / 100;
+			if (itemProgressRectangle.Width < 1)
+			{
+				return;
+			}
+			Color color = Color.FromArgb(95, 255, 255, 255);
+			Color color1 = Color.FromArgb(90, 255, 255, 255);
+			brush1 = new LinearGradientBrush(rect, color, color1, LinearGradientMode.Vertical);
+			Rectangle rectangle = itemProgressRectangle;
+			rectangle.Height = itemProgressRectangle.Height * 15 / 32;
+			g.FillRectangle(brush1, rectangle);
+			Color color2 = Color.FromArgb(90, 80, 80, 80);
+			Color color3 = Color.FromArgb(90, 100, 100, 100);
+			brush = new LinearGradientBrush(rect, color2, color3, LinearGradientMode.Vertical);
+			Rectangle rectangle1 = itemProgressRectangle;
+			rectangle1.Y = rectangle1.Y + itemProgressRectangle.Height * 15 / 32;
+			rectangle1.Height = rectangle1.Height - itemProgressRectangle.Height * 15 / 32;
+			g.FillRectangle(brush, rectangle1);
+			if (brush1 != null)
+			{
+				brush1.Dispose();
+			}
+			if (brush != null)
+			{
+				brush.Dispose();
+			}
+		}
+
+		private void FillItem(Rectangle rect, Graphics g, Color colorTop1, Color colorBottom1, Color colorTop2, Color colorBottom2)
+		{
+			Brush brush;
+			Brush brush1 = null;
+			brush = null;
+			if (rect.Width == 0 || rect.Height == 0)
+			{
+				return;
+			}
+			brush1 = new LinearGradientBrush(rect, colorTop1, colorBottom1, LinearGradientMode.Vertical);
+			Rectangle rectangle = rect;
+			rectangle.Height = this.ItemHeight * 15 / 32;
+			g.FillRectangle(brush1, rectangle);
+			brush = new LinearGradientBrush(rect, colorTop2, colorBottom2, LinearGradientMode.Vertical);
+			Rectangle rectangle1 = rect;
+			rectangle1.Y = rectangle1.Y + this.ItemHeight * 15 / 32;
+			rectangle1.Height = rectangle1.Height - this.ItemHeight * 15 / 32;
+			g.FillRectangle(brush, rectangle1);
+			if (brush1 != null)
+			{
+				brush1.Dispose();
+			}
+			if (brush != null)
+			{
+				brush.Dispose();
+			}
+		}
+
+		private void PaintGripRectangle(Graphics c)
+		{
+			Icon gripIcon = null;
+			Rectangle gripRectangle = this.GetGripRectangle();
+			c.FillRectangle(this.GetGripBrush(), gripRectangle);
+			if (this.GripIcon != null)
+			{
+				gripIcon = this.GripIcon;
+				Rectangle gripRectangle1 = this.GetGripRectangle();
+				Rectangle width = new Rectangle(this.Width / 2 - gripIcon.Width / 2, gripRectangle1.Top + (gripRectangle.Height / 2 - gripIcon.Height / 2), gripIcon.Width, gripIcon.Height);
+				Rectangle rectangle = width;
+				c.DrawIcon(gripIcon, rectangle);
+				Color lineColor = this.GetLineColor();
+				c.DrawRectangle(new Pen(lineColor, 1f), gripRectangle);
+			}
+		}
+
+		private void PaintButtonSeparator(Rectangle rect, Graphics g, Color c, [MarshalAs(UnmanagedType.U1)] bool left)
+		{
+			g.FillRectangle(new SolidBrush(c), rect);
+			if (left)
+			{
+				Color color = this.GetLineColor();
+				g.DrawLine(new Pen(color), rect.X, rect.Y + 1, rect.X, rect.Y + rect.Height - 1);
+				return;
+			}
+			Color color1 = this.GetLineColor();
+			g.DrawLine(new Pen(color1), rect.X + rect.Width - 1, rect.Y + 1, rect.X + rect.Width - 1, rect.Y + rect.Height - 1);
+		}
+
+		private Color GetLineColor()
+		{
+			Color lineColor;
+			if (this.ColorScheme == ColorSchemes.Custom)
+			{
+				lineColor = this.LineColor;
+			}
+			else
+			{
+				lineColor = Color.FromArgb(150, 150, 150);
+			}
+			return lineColor;
+		}
+
+		private Brush GetItemTextBrush()
+		{
+			Brush brush;
+			if (this.ColorScheme == ColorSchemes.Custom)
+			{
+				brush = new SolidBrush(this._ForeColor);
+			}
+			else
+			{
+				brush = Brushes.Black;
+			}
+			return brush;
+		}
+
+		private Font GetHeaderFont()
+		{
+			Font font;
+			if (this.ColorScheme != ColorSchemes.Custom || this._HeaderFont == null)
+			{
+				font = new Font("Tahoma", 8.5f, FontStyle.Bold, GraphicsUnit.Point, 0);
+			}
+			else
+			{
+				font = this._HeaderFont;
+			}
+			return font;
+		}
+
+		private Font GetItemFont()
+		{
+			Font font;
+			if (this.ColorScheme != ColorSchemes.Custom || this._ItemFont == null)
+			{
+				font = new Font("Tahoma", 8f, FontStyle.Regular, GraphicsUnit.Point, 0);
+			}
+			else
+			{
+				font = this._ItemFont;
+			}
+			return font;
+		}
+
+		private ItemState GetItemState(ProcessListItem item)
+		{
+			ItemState itemState;
+			if (item != this._HoveringItem)
+			{
+				if (item != this._RunningItem)
+				{
+					itemState = ItemState.Passive;
+				}
+				else
+				{
+					itemState = ItemState.Running;
+				}
+			}
+			else if (item != this._RunningItem)
+			{
+				itemState = ItemState.Hovering;
+			}
+			else
+			{
+				itemState = ItemState.RunningHover;
+			}
+			ItemState itemState1 = itemState;
+			return itemState1;
+		}
+
+		private Color GetItemColor(ProcessListItem item, int gradPos)
+		{
+			ItemState itemState = this.GetItemState(item);
+			if (this.ColorScheme == ColorSchemes.Outlook2007)
+			{
+				if (itemState == ItemState.RunningHover)
+				{
+					switch (gradPos)
+					{
+						case 0: return Color.FromArgb(255, 175, 80);
+						case 1: return Color.FromArgb(255, 185, 100);
+						case 2: return Color.FromArgb(255, 175, 80);
+						case 3: return Color.FromArgb(255, 185, 100);
+					}
+				}
+				else if (itemState == ItemState.Hovering)
+				{
+					switch (gradPos)
+					{
+						case 0: return Color.FromArgb(225, 200, 150);
+						case 1: return Color.FromArgb(225, 210, 160);
+						case 2: return Color.FromArgb(225, 200, 150);
+						case 3: return Color.FromArgb(225, 210, 160);
+					}
+				}
+				else if (itemState == ItemState.Running)
+				{
+					switch (gradPos)
+					{
+						case 0: return Color.FromArgb(255, 180, 100);
+						case 1: return Color.FromArgb(250, 220, 130);
+						case 2: return Color.FromArgb(255, 180, 100);
+						case 3: return Color.FromArgb(250, 220, 130);
+					}
+				}
+				else if (itemState == ItemState.Passive)
+				{
+					if (item.Highlighted)
+					{
+						switch (gradPos)
+						{
+							case 0: return Color.FromArgb(230, 180, 180);
+							case 1: return Color.FromArgb(245, 205, 205);
+							case 2: return Color.FromArgb(230, 180, 180);
+							case 3: return Color.FromArgb(245, 205, 205);
+						}
+					}
+					else
+					{
+						switch (gradPos)
+						{
+							case 0: return Color.FromArgb(195, 210, 225);
+							case 1: return Color.FromArgb(200, 220, 235);
+							case 2: return Color.FromArgb(195, 210, 225);
+							case 3: return Color.FromArgb(200, 220, 235);
+						}
+					}
+				}
+			}
+			else if (this.ColorScheme == ColorSchemes.Modern)
+			{
+				if (itemState == ItemState.RunningHover)
+				{
+					switch (gradPos)
+					{
+						case 0: return Color.FromArgb(195, 215, 225);
+						case 1: return Color.FromArgb(205, 225, 235);
+						case 2: return Color.FromArgb(195, 215, 225);
+						case 3: return Color.FromArgb(205, 225, 235);
+					}
+				}
+				else if (itemState == ItemState.Hovering)
+				{
+					switch (gradPos)
+					{
+						case 0: return Color.FromArgb(180, 230, 140);
+						case 1: return Color.FromArgb(200, 240, 150);
+						case 2: return Color.FromArgb(180, 230, 140);
+						case 3: return Color.FromArgb(200, 240, 150);
+					}
+				}
+				else if (itemState == ItemState.Running)
+				{
+					switch (gradPos)
+					{
+						case 0: return Color.FromArgb(175, 195, 225);
+						case 1: return Color.FromArgb(180, 200, 235);
+						case 2: return Color.FromArgb(175, 195, 225);
+						case 3: return Color.FromArgb(180, 200, 235);
+					}
+				}
+				else if (itemState == ItemState.Passive)
+				{
+					if (item.Highlighted)
+					{
+						switch (gradPos)
+						{
+							case 0: return Color.FromArgb(230, 180, 180);
+							case 1: return Color.FromArgb(245, 205, 205);
+							case 2: return Color.FromArgb(230, 180, 180);
+							case 3: return Color.FromArgb(245, 205, 205);
+						}
+					}
+					else
+					{
+						switch (gradPos)
+						{
+							case 0: return Color.FromArgb(200, 200, 200);
+							case 1: return Color.FromArgb(230, 230, 230);
+							case 2: return Color.FromArgb(200, 200, 200);
+							case 3: return Color.FromArgb(230, 230, 230);
+						}
+					}
+				}
+			}
+			else if (this.ColorScheme == ColorSchemes.Custom)
+			{
+				if (itemState == ItemState.RunningHover)
+				{
+					switch (gradPos)
+					{
+						case 0: return this._ItemColorRunningHover1;
+						case 1: return this._ItemColorRunningHover2;
+						case 2: return this._ItemColorRunningHover3;
+						case 3: return this._ItemColorRunningHover4;
+					}
+				}
+				else if (itemState == ItemState.Hovering)
+				{
+					switch (gradPos)
+					{
+						case 0: return this._ItemColorHover1;
+						case 1: return this._ItemColorHover2;
+						case 2: return this._ItemColorHover3;
+						case 3: return this._ItemColorHover4;
+					}
+				}
+				else if (itemState == ItemState.Running)
+				{
+					switch (gradPos)
+					{
+						case 0: return this._ItemColorRunning1;
+						case 1: return this._ItemColorRunning2;
+						case 2: return this._ItemColorRunning3;
+						case 3: return this._ItemColorRunning4;
+					}
+				}
+				else if (itemState == ItemState.Passive)
+				{
+					if (item.Highlighted)
+					{
+						switch (gradPos)
+						{
+							case 0: return this._ItemColorHighlight1;
+							case 1: return this._ItemColorHighlight2;
+							case 2: return this._ItemColorHighlight3;
+							case 3: return this._ItemColorHighlight4;
+						}
+					}
+					else
+					{
+						switch (gradPos)
+						{
+							case 0: return this._ItemColorPassive1;
+							case 1: return this._ItemColorPassive2;
+							case 2: return this._ItemColorPassive3;
+							case 3: return this._ItemColorPassive4;
+						}
+					}
+				}
+			}
+			return Color.Empty;
+		}
+
+		private Color GetItemButtonColor(ProcessListItem item, int gradPos)
+		{
+			ItemState itemState = this.GetItemState(item);
+			if (this.ColorScheme == ColorSchemes.Outlook2007)
+			{
+				if (itemState == ItemState.RunningHover)
+				{
+					switch (gradPos)
+					{
+						case 0: return Color.FromArgb(255, 189, 105);
+						case 1: return Color.FromArgb(255, 172, 66);
+						case 2: return Color.FromArgb(251, 140, 60);
+						case 3: return Color.FromArgb(254, 211, 101);
+					}
+				}
+				else if (itemState == ItemState.Hovering)
+				{
+					switch (gradPos)
+					{
+						case 0: return Color.FromArgb(255, 254, 228);
+						case 1: return Color.FromArgb(255, 232, 166);
+						case 2: return Color.FromArgb(255, 215, 103);
+						case 3: return Color.FromArgb(255, 230, 159);
+					}
+				}
+				else if (itemState == ItemState.Running)
+				{
+					switch (gradPos)
+					{
+						case 0: return Color.FromArgb(255, 217, 170);
+						case 1: return Color.FromArgb(255, 187, 109);
+						case 2: return Color.FromArgb(255, 171, 63);
+						case 3: return Color.FromArgb(254, 225, 123);
+					}
+				}
+				else if (itemState == ItemState.Passive)
+				{
+					switch (gradPos)
+					{
+						case 0: return Color.FromArgb(227, 239, 255);
+						case 1: return Color.FromArgb(196, 221, 255);
+						case 2: return Color.FromArgb(173, 209, 255);
+						case 3: return Color.FromArgb(193, 219, 255);
+					}
+				}
+			}
+			else if (this.ColorScheme == ColorSchemes.Modern)
+			{
+				if (itemState == ItemState.RunningHover)
+				{
+					switch (gradPos)
+					{
+						case 0: return Color.FromArgb(230, 240, 255);
+						case 1: return Color.FromArgb(195, 220, 255);
+						case 2: return Color.FromArgb(175, 210, 255);
+						case 3: return Color.FromArgb(190, 220, 255);
+					}
+				}
+				else if (itemState == ItemState.Hovering)
+				{
+					switch (gradPos)
+					{
+						case 0: return Color.FromArgb(220, 255, 210);
+						case 1: return Color.FromArgb(215, 255, 200);
+						case 2: return Color.FromArgb(175, 230, 120);
+						case 3: return Color.FromArgb(175, 230, 120);
+					}
+				}
+				else if (itemState == ItemState.Running)
+				{
+					switch (gradPos)
+					{
+						case 0: return Color.FromArgb(205, 225, 255);
+						case 1: return Color.FromArgb(190, 220, 255);
+						case 2: return Color.FromArgb(170, 185, 255);
+						case 3: return Color.FromArgb(170, 185, 255);
+					}
+				}
+				else if (itemState == ItemState.Passive)
+				{
+					switch (gradPos)
+					{
+						case 0: return Color.FromArgb(220, 220, 220);
+						case 1: return Color.FromArgb(200, 200, 200);
+						case 2: return Color.FromArgb(150, 150, 150);
+						case 3: return Color.FromArgb(170, 170, 170);
+					}
+				}
+			}
+			else if (this.ColorScheme == ColorSchemes.Custom)
+			{
+				if (itemState == ItemState.RunningHover)
+				{
+					switch (gradPos)
+					{
+						case 0: return this._ItemButtonColorRunningHover1;
+						case 1: return this._ItemButtonColorRunningHover2;
+						case 2: return this._ItemButtonColorRunningHover3;
+						case 3: return this._ItemButtonColorRunningHover4;
+					}
+				}
+				else if (itemState == ItemState.Hovering)
+				{
+					switch (gradPos)
+					{
+						case 0: return this._ItemButtonColorHover1;
+						case 1: return this._ItemButtonColorHover2;
+						case 2: return this._ItemButtonColorHover3;
+						case 3: return this._ItemButtonColorHover4;
+					}
+				}
+				else if (itemState == ItemState.Running)
+				{
+					switch (gradPos)
+					{
+						case 0: return this._ItemButtonColorRunning1;
+						case 1: return this._ItemButtonColorRunning2;
+						case 2: return this._ItemButtonColorRunning3;
+						case 3: return this._ItemButtonColorRunning4;
+					}
+				}
+				else if (itemState == ItemState.Passive)
+				{
+					switch (gradPos)
+					{
+						case 0: return this._ItemButtonColorPassive1;
+						case 1: return this._ItemButtonColorPassive2;
+						case 2: return this._ItemButtonColorPassive3;
+						case 3: return this._ItemButtonColorPassive4;
+					}
+				}
+			}
+			return Color.Empty;
+		}
+
+		private Color GetHeaderColor(ItemState state, int gradPos)
+		{
+			Color empty;
+			if (this.ColorScheme != ColorSchemes.Outlook2007)
+			{
+				if (this.ColorScheme != ColorSchemes.Modern)
+				{
+					if (this.ColorScheme == ColorSchemes.Custom)
+					{
+						if (state != ItemState.Hovering)
+						{
+							if (state == ItemState.Passive)
+							{
+								if (gradPos == 0)
+								{
+									empty = this._HeaderColorPassive1;
+									return empty;
+								}
+								if (gradPos == 1)
+								{
+									empty = this._HeaderColorPassive2;
+									return empty;
+								}
+								if (gradPos == 2)
+								{
+									empty = this._HeaderColorPassive3;
+									return empty;
+								}
+								if (gradPos == 3)
+								{
+									empty = this._HeaderColorPassive4;
+									return empty;
+								}
+							}
+						}
+						else if (gradPos == 0)
+						{
+							empty = this._HeaderColorHover1;
+							return empty;
+						}
+						else if (gradPos == 1)
+						{
+							empty = this._HeaderColorHover2;
+							return empty;
+						}
+						else if (gradPos == 2)
+						{
+							empty = this._HeaderColorHover3;
+							return empty;
+						}
+						else if (gradPos == 3)
+						{
+							empty = this._HeaderColorHover4;
+							return empty;
+						}
+					}
+				}
+				else if (state != ItemState.Hovering)
+				{
+					if (state == ItemState.Passive)
+					{
+						if (gradPos == 0)
+						{
+							empty = Color.FromArgb(200, 200, 200);
+							return empty;
+						}
+						if (gradPos == 1)
+						{
+							empty = Color.FromArgb(200, 200, 200);
+							return empty;
+						}
+						if (gradPos == 2)
+						{
+							empty = Color.FromArgb(160, 160, 160);
+							return empty;
+						}
+						if (gradPos == 3)
+						{
+							empty = Color.FromArgb(170, 170, 170);
+							return empty;
+						}
+					}
+				}
+				else if (gradPos == 0)
+				{
+					empty = Color.FromArgb(215, 255, 200);
+					return empty;
+				}
+				else if (gradPos == 1)
+				{
+					empty = Color.FromArgb(215, 255, 200);
+					return empty;
+				}
+				else if (gradPos == 2)
+				{
+					empty = Color.FromArgb(175, 230, 120);
+					return empty;
+				}
+				else if (gradPos == 3)
+				{
+					empty = Color.FromArgb(175, 230, 120);
+					return empty;
+				}
+			}
+			else if (state != ItemState.Hovering)
+			{
+				if (state == ItemState.Passive)
+				{
+					if (gradPos == 0)
+					{
+						empty = Color.FromArgb(227, 239, 255);
+						return empty;
+					}
+					else if (gradPos == 1)
+					{
+						empty = Color.FromArgb(196, 221, 255);
+						return empty;
+					}
+					else if (gradPos == 2)
+					{
+						empty = Color.FromArgb(173, 209, 255);
+						return empty;
+					}
+					else if (gradPos == 3)
+					{
+						empty = Color.FromArgb(193, 219, 255);
+						return empty;
+					}
+				}
+			}
+			else if (gradPos == 0)
+			{
+				empty = Color.FromArgb(255, 254, 228);
+				return empty;
+			}
+			else if (gradPos == 1)
+			{
+				empty = Color.FromArgb(255, 232, 166);
+				return empty;
+			}
+			else if (gradPos == 2)
+			{
+				empty = Color.FromArgb(255, 215, 103);
+				return empty;
+			}
+			else if (gradPos == 3)
+			{
+				empty = Color.FromArgb(255, 230, 159);
+				return empty;
+			}
+			empty = Color.Empty;
+			return empty;
+		}
+
+		private Rectangle GetItemRectangle(int i)
+		{
+			Rectangle rectangle;
+			Rectangle headerRectangle = this.GetHeaderRectangle();
+			Rectangle rectangle1 = new Rectangle(1, headerRectangle.Height + i * this.ItemHeight + 1, this.Width - this._Scrollbar.Width - 1, this.ItemHeight);
+			rectangle = rectangle1;
+			return rectangle;
+		}
+
+		private Rectangle GetItemInfoImageRectangle(int i)
+		{
+			Rectangle rectangle;
+			rectangle = new Rectangle()
+			{
+				Width = ProcessList.ItemImageDimension,
+				Height = ProcessList.ItemImageDimension
+			};
+			Rectangle itemRectangle = this.GetItemRectangle(i - this._Scrollbar.Value);
+			rectangle.X = itemRectangle.Width - ProcessList.ItemInfoOffset - ProcessList.ItemImageDimension;
+			Rectangle headerRectangle = this.GetHeaderRectangle();
+			rectangle.Y = i * this.ItemHeight + headerRectangle.Height + (int)Math.Floor((double)(this.ItemHeight / 2 - ProcessList.ItemImageDimension / 2));
+			Rectangle rectangle1 = rectangle;
+			return rectangle1;
+		}
+
+		private ProcessListItem GetItem(int x, int y)
+		{
+			ProcessListItem processListItem;
+			int num;
+			Rectangle rectangle;
+			if (y < this.GetHeaderRectangle().Height)
+			{
+				processListItem = null;
+			}
+			else if (y > this._Scrollbar.Top + this._Scrollbar.Height)
+			{
+				processListItem = null;
+			}
+			else
+			{
+				rectangle = this.GetHeaderRectangle();
+				num = (int)Math.Floor((double)((y - 1 - rectangle.Height) / this._ItemHeight));
+				processListItem = this.Items.Item(num + this._Scrollbar.Value);
+			}
+			return processListItem;
+		}
+
+		private Rectangle GetItemProgressRectangle(Rectangle rect)
+		{
+			Rectangle rectangle;
+			Rectangle rectangle1 = rect;
+			rectangle1.X = rectangle1.X + 3;
+			rectangle1.Y = rectangle1.Y + 3;
+			rectangle1.Height = rectangle1.Height - 7;
+			rectangle1.Width = rectangle1.Width - 6;
+			rectangle = rectangle1;
+			return rectangle;
+		}
+
+		private Rectangle GetHeaderRectangle()
+		{
+			Rectangle rectangle;
+			Rectangle rectangle1 = new Rectangle(0, 0, this.Width - 1, this._HeaderHeight);
+			rectangle = rectangle1;
+			return rectangle;
+		}
+
+		private int GetHeaderLeftMargin()
+		{
+			int num = 14;
+			return num;
+		}
+
+		private Brush GetGripBrush()
+		{
+			Brush drawLinearGradientBrush;
+			if (this.ColorScheme != ColorSchemes.Outlook2007)
+			{
+				if (this.ColorScheme != ColorSchemes.Modern)
+				{
+					drawLinearGradientBrush = new LinearGradientBrush(this.GetGripRectangle(), this.ItemColorPassive1, this.ItemColorPassive3, LinearGradientMode.Vertical);
+				}
+				else
+				{
+					Color color = Color.FromArgb(170, 170, 170);
+					Color color1 = Color.FromArgb(220, 220, 220);
+					drawLinearGradientBrush = new LinearGradientBrush(this.GetGripRectangle(), color1, color, LinearGradientMode.Vertical);
+				}
+			}
+			else
+			{
+				Color color2 = Color.FromArgb(179, 212, 255);
+				Color color3 = Color.FromArgb(227, 239, 255);
+				drawLinearGradientBrush = new LinearGradientBrush(this.GetGripRectangle(), color3, color2, LinearGradientMode.Vertical);
+			}
+			return drawLinearGradientBrush;
+		}
+
+		private Rectangle GetGripRectangle()
+		{
+			Rectangle rectangle;
+			Rectangle rectangle1;
+			if (!this.ShowGrip)
+			{
+				rectangle = new Rectangle(0, 0, this.Width - 1, 1);
+				rectangle1 = rectangle;
+			}
+			else
+			{
+				rectangle = new Rectangle(0, this.Height - 8, this.Width - 1, 8);
+				rectangle1 = rectangle;
+			}
+			return rectangle1;
+		}
+
+		private Rectangle GetDropDownRectangle()
+		{
+			Rectangle rectangle;
+			Rectangle rectangle1;
+			Rectangle headerRectangle = this.GetHeaderRectangle();
+			rectangle1 = new Rectangle(this.Width - 21, 0, 20, headerRectangle.Height);
+			rectangle = rectangle1;
+			return rectangle;
+		}
+
+		private void CreateContextMenu()
+		{
+			IEnumerator enumerator = null;
+			IDisposable disposable;
+			ToolStripItem current = null;
+			this.oContextMenuStrip = new ContextMenuStrip();
+			this.oContextMenuStrip.Width = 100;
+			if (this.RemoveImage != null)
+			{
+				this.oContextMenuStrip.Items.Add("Remove &All", this.RemoveImage, new EventHandler(this.onRemoveAll));
+			}
+			if (this.PauseImage != null && this._PauseEnable)
+			{
+				this.oContextMenuStrip.Items.Add("&Pause All", this.PauseImage, new EventHandler(this.onPauseAll));
+			}
+			if (this.RetryImage != null && this._PauseEnable)
+			{
+				this.oContextMenuStrip.Items.Add("&Retry All", this.RetryImage, new EventHandler(this.onRetryAll));
+			}
+			if (this.Items.Count == 0)
+			{
+				enumerator = this.oContextMenuStrip.Items.GetEnumerator();
+				try
+				{
+					while (enumerator.MoveNext())
+					{
+						current = (ToolStripItem)enumerator.Current;
+						current.Enabled = false;
+					}
+				}
+				finally
+				{
+					disposable = enumerator as IDisposable;
+					if (disposable != null)
+					{
+						disposable.Dispose();
+					}
+				}
+			}
+			Point point = new Point(this.Width - 1, 1);
+			this.oContextMenuStrip.Show(this, point);
+		}
+
+		private void onRemoveAll(object sender, EventArgs e)
+		{
+			this.raise_RemoveAllClicked(sender, e);
+		}
+
+		private void onRetryAll(object sender, EventArgs e)
+		{
+			this.raise_RetryAllClicked(sender, e);
+		}
+
+		private void onPauseAll(object sender, EventArgs e)
+		{
+			this.raise_PauseAllClicked(sender, e);
+		}
+
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		{
+			if (!disposing)
+			{
+				base.Dispose(false);
+				return;
+			}
+			try
+			{
+				this.Dispose();
+			}
+			finally
+			{
+				base.Dispose(true);
+			}
+		}
+	}
+}
