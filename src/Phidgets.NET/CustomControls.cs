@@ -83,6 +83,21 @@ namespace CustomControls
 			Color col = System.Drawing.SystemColors.ControlText;
 			g.FillPolygon(new SolidBrush(col), points);	
 		}
+		private void draw_item(Graphics g, Rectangle rect, int index)
+		{
+			if(index < 0)
+				return;
+
+			object item = Items[index];
+			ImageComboBoxItem image_item = item as ImageComboBoxItem;
+			if(image_item != null && image_item.ImageIndex >= 0 && image_item.ImageIndex < Images.Images.Count)
+			{
+				Image image = Images.Images[image_item.ImageIndex];
+				g.DrawImage(image, rect.X, rect.Y + (rect.Height - image.Height)/2, image.Width, image.Height);
+			}
+			Point text_pos = new Point(rect.X + Images.ImageSize.Width + 2, rect.Y + (rect.Height - Font.Height)/2);
+			g.DrawString(item.ToString(), Font, new SolidBrush(ForeColor), text_pos);
+		}
 		protected void ImageComboBox_LostFocus(object sender, EventArgs e)
 		{
 			Refresh();

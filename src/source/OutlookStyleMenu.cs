@@ -464,7 +464,7 @@ namespace CustomControls.OutlookStyleMenu
 				}
 			}
 			
-			for (int z = ButtonIndex2; z < this.Buttons.CountVisible() - 1; z++) {
+			for (int z = ButtonIndex2; z < this.Buttons.Count; z++) {
 				this.Buttons.Item(z).rectangle = Rectangle.Empty;
 			}
 			

@@ -255,7 +255,7 @@ namespace CustomControls
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Name = "HelpPopups";
             this.ShowInTaskbar = false;
-            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
             this.Text = "Popup Message";
             this.TransparencyKey = System.Drawing.Color.HotPink;
             this.Load += new System.EventHandler(this.HelpPopups_Load);

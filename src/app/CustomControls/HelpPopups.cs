@@ -410,6 +410,76 @@ namespace CustomControls
         }
 
         /// <summary>
+        /// Find out where a popup should be on the screen, and where its arrow should point.
+        /// </summary>
+        /// <param name="index">The popup in question.</param>
+        /// <returns>The top left corner of the popup in screen coordinates.</returns>
+        private Point popup_position(int index)
+        {
+            Rectangle box = popup_size(index);
+            Rectangle area;
+            Point loc = new Point();
+
+            // find the highlighted area on the screen
+            if (popups[index].Control != null)
+            {
+                area = popups[index].Control.RectangleToScreen(popups[index].Control.ClientRectangle);
+            }
+            else
+            {
+                area = new Rectangle(popups[index].Left, popups[index].Top,
+                    Math.Max(popups[index].Right - popups[index].Left, 0),
+                    Math.Max(popups[index].Bottom - popups[index].Top, 0));
+                area = Owner.RectangleToScreen(area);
+            }
+
+            // put the tip of the arrow on the side of the area the position names
+            _loc_position = popups[index].Position;
+            if (_loc_position == Positions.Left)
+            {
+                loc.X = area.Right - 1;
+                loc.Y = area.Top + area.Height / 2 - box.Height / 2;
+            }
+            else if (_loc_position == Positions.Right)
+            {
+                loc.X = area.Left - box.Width + 1;
+                loc.Y = area.Top + area.Height / 2 - box.Height / 2;
+            }
+            else if (_loc_position == Positions.Top)
+            {
+                loc.X = area.Left + area.Width / 2 - box.Width / 2;
+                loc.Y = area.Bottom - 1;
+            }
+            else if (_loc_position == Positions.Bottom)
+            {
+                loc.X = area.Left + area.Width / 2 - box.Width / 2;
+                loc.Y = area.Top - box.Height + 1;
+            }
+            else
+            {
+                loc.X = area.Left + area.Width / 2 - box.Width / 2;
+                loc.Y = area.Top + area.Height / 2 - box.Height / 2;
+            }
+
+            // keep the popup on the screen, and the arrow pointing at the area
+            Rectangle screen = Screen.FromControl(Owner).WorkingArea;
+            Point pos = loc;
+            if (pos.X + box.Width > screen.Right)
+                pos.X = screen.Right - box.Width;
+            if (pos.X < screen.Left)
+                pos.X = screen.Left;
+            if (pos.Y + box.Height > screen.Bottom)
+                pos.Y = screen.Bottom - box.Height;
+            if (pos.Y < screen.Top)
+                pos.Y = screen.Top;
+
+            _loc_offset_x = loc.X - pos.X;
+            _loc_offset_y = loc.Y - pos.Y;
+
+            return pos;
+        }
+
+        /// <summary>
         /// Show a popup with a specific index.
         /// </summary>
         /// <param name="index">The index of the popup to show.</param>

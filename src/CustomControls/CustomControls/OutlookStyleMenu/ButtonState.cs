@@ -9,6 +9,8 @@ namespace CustomControls.OutlookStyleMenu {
 		///<summary>The mouse is hovering over the button.</summary>
 		Hovering,
 		///<summary>The button is active.</summary>
-		Selected
+		Selected,
+		///<summary>The button is active and the mouse is hovering over it.</summary>
+		SelectedAndHovering
 	}
 }

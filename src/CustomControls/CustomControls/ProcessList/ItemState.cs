@@ -9,6 +9,8 @@ namespace CustomControls.ProcessList {
 		///<summary>The mouse is over the process list item.</summary>
 		Hovering,
 		///<summary>The process is currently running.</summary>
-		Running
+		Running,
+		///<summary>The process is currently running and the mouse is over the process list item.</summary>
+		RunningHover
 	}
 }
