@@ -645,6 +645,142 @@ namespace CustomControls.ProcessList
 			}
 		}
 
+		[Category("Appearance")]
+		[Description("Color 1 of the item while running")]
+		public Color ItemColorRunning1
+		{
+			get
+			{
+				Color color;
+				color = this._ItemColorRunning1;
+				return color;
+			}
+			set
+			{
+				this._ItemColorRunning1 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 2 of the item while running")]
+		public Color ItemColorRunning2
+		{
+			get
+			{
+				Color color;
+				color = this._ItemColorRunning2;
+				return color;
+			}
+			set
+			{
+				this._ItemColorRunning2 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 3 of the item while running")]
+		public Color ItemColorRunning3
+		{
+			get
+			{
+				Color color;
+				color = this._ItemColorRunning3;
+				return color;
+			}
+			set
+			{
+				this._ItemColorRunning3 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 4 of the item while running")]
+		public Color ItemColorRunning4
+		{
+			get
+			{
+				Color color;
+				color = this._ItemColorRunning4;
+				return color;
+			}
+			set
+			{
+				this._ItemColorRunning4 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 1 of the item while running and hovered over")]
+		public Color ItemColorRunningHover1
+		{
+			get
+			{
+				Color color;
+				color = this._ItemColorRunningHover1;
+				return color;
+			}
+			set
+			{
+				this._ItemColorRunningHover1 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 2 of the item while running and hovered over")]
+		public Color ItemColorRunningHover2
+		{
+			get
+			{
+				Color color;
+				color = this._ItemColorRunningHover2;
+				return color;
+			}
+			set
+			{
+				this._ItemColorRunningHover2 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 3 of the item while running and hovered over")]
+		public Color ItemColorRunningHover3
+		{
+			get
+			{
+				Color color;
+				color = this._ItemColorRunningHover3;
+				return color;
+			}
+			set
+			{
+				this._ItemColorRunningHover3 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 4 of the item while running and hovered over")]
+		public Color ItemColorRunningHover4
+		{
+			get
+			{
+				Color color;
+				color = this._ItemColorRunningHover4;
+				return color;
+			}
+			set
+			{
+				this._ItemColorRunningHover4 = value;
+				this.Invalidate();
+			}
+		}
+
 		[Description("Color 1 of the item button")]
 		[Category("Appearance")]
 		public Color ItemButtonColorPassive1
@@ -709,6 +845,210 @@ namespace CustomControls.ProcessList
 			set
 			{
 				this._ItemButtonColorPassive4 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 1 of the item button while hovered over")]
+		public Color ItemButtonColorHover1
+		{
+			get
+			{
+				Color color;
+				color = this._ItemButtonColorHover1;
+				return color;
+			}
+			set
+			{
+				this._ItemButtonColorHover1 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 2 of the item button while hovered over")]
+		public Color ItemButtonColorHover2
+		{
+			get
+			{
+				Color color;
+				color = this._ItemButtonColorHover2;
+				return color;
+			}
+			set
+			{
+				this._ItemButtonColorHover2 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 3 of the item button while hovered over")]
+		public Color ItemButtonColorHover3
+		{
+			get
+			{
+				Color color;
+				color = this._ItemButtonColorHover3;
+				return color;
+			}
+			set
+			{
+				this._ItemButtonColorHover3 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 4 of the item button while hovered over")]
+		public Color ItemButtonColorHover4
+		{
+			get
+			{
+				Color color;
+				color = this._ItemButtonColorHover4;
+				return color;
+			}
+			set
+			{
+				this._ItemButtonColorHover4 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 1 of the item button while running")]
+		public Color ItemButtonColorRunning1
+		{
+			get
+			{
+				Color color;
+				color = this._ItemButtonColorRunning1;
+				return color;
+			}
+			set
+			{
+				this._ItemButtonColorRunning1 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 2 of the item button while running")]
+		public Color ItemButtonColorRunning2
+		{
+			get
+			{
+				Color color;
+				color = this._ItemButtonColorRunning2;
+				return color;
+			}
+			set
+			{
+				this._ItemButtonColorRunning2 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 3 of the item button while running")]
+		public Color ItemButtonColorRunning3
+		{
+			get
+			{
+				Color color;
+				color = this._ItemButtonColorRunning3;
+				return color;
+			}
+			set
+			{
+				this._ItemButtonColorRunning3 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 4 of the item button while running")]
+		public Color ItemButtonColorRunning4
+		{
+			get
+			{
+				Color color;
+				color = this._ItemButtonColorRunning4;
+				return color;
+			}
+			set
+			{
+				this._ItemButtonColorRunning4 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 1 of the item button while running and hovered over")]
+		public Color ItemButtonColorRunningHover1
+		{
+			get
+			{
+				Color color;
+				color = this._ItemButtonColorRunningHover1;
+				return color;
+			}
+			set
+			{
+				this._ItemButtonColorRunningHover1 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 2 of the item button while running and hovered over")]
+		public Color ItemButtonColorRunningHover2
+		{
+			get
+			{
+				Color color;
+				color = this._ItemButtonColorRunningHover2;
+				return color;
+			}
+			set
+			{
+				this._ItemButtonColorRunningHover2 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 3 of the item button while running and hovered over")]
+		public Color ItemButtonColorRunningHover3
+		{
+			get
+			{
+				Color color;
+				color = this._ItemButtonColorRunningHover3;
+				return color;
+			}
+			set
+			{
+				this._ItemButtonColorRunningHover3 = value;
+				this.Invalidate();
+			}
+		}
+
+		[Category("Appearance")]
+		[Description("Color 4 of the item button while running and hovered over")]
+		public Color ItemButtonColorRunningHover4
+		{
+			get
+			{
+				Color color;
+				color = this._ItemButtonColorRunningHover4;
+				return color;
+			}
+			set
+			{
+				this._ItemButtonColorRunningHover4 = value;
 				this.Invalidate();
 			}
 		}
@@ -1618,6 +1958,10 @@ namespace CustomControls.ProcessList
 				return;
 			}
 			graphics = BufferedGraphicsManager.Current.Allocate(g, itemRectangle);
+			if (graphics.Graphics.Transform.IsIdentity)
+			{
+				graphics.Graphics.TranslateTransform((float)(-itemRectangle.X), (float)(-itemRectangle.Y));
+			}
 			if (i >= this._Scrollbar.Value && i < this.Items.Count)
 			{
 				item = this.Items.Item(i);
@@ -1834,7 +2178,7 @@ namespace CustomControls.ProcessList
 			Brush brush;
 			if (this.ColorScheme == ColorSchemes.Custom)
 			{
-				brush = new SolidBrush(this._ForeColor);
+				brush = new SolidBrush(this.ForeColor);
 			}
 			else
 			{
