@@ -1482,38 +1482,40 @@ namespace CustomControls.SmartGraph {
                     _graphDataCoordinates[i].Width = _barWidth;
                     _graphDataCoordinates[i].Height = barHeight;
 
-                    string text = value_string(_data[i].Value, numDecimalPlaces);
-                    outputGraphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
+                    if (_showBarValues) {
+                        string text = value_string(_data[i].Value, numDecimalPlaces);
+                        outputGraphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
                     
-                    SizeF labelSize = outputGraphics.MeasureString(largestYNum, this._dataLabelFont);
+                        SizeF labelSize = outputGraphics.MeasureString(largestYNum, this._dataLabelFont);
 
-                    if (labelSize.Width <= _barWidth * 1.1) {
+                        if (labelSize.Width <= _barWidth * 1.1) {
                     
-                        if (barHeight >= 0) {
-                            outputGraphics.DrawString(text, this._dataLabelFont, new SolidBrush(_dataLabelColor), bx + _barWidth / 2,
-                                _graphZero - barHeight - _dataLabelFont.Height + 1, format);
+                            if (barHeight >= 0) {
+                                outputGraphics.DrawString(text, this._dataLabelFont, new SolidBrush(_dataLabelColor), bx + _barWidth / 2,
+                                    _graphZero - barHeight - _dataLabelFont.Height + 1, format);
+                            } else {
+                                outputGraphics.DrawString(text, this._dataLabelFont, new SolidBrush(_dataLabelColor), bx + _barWidth / 2,
+                                    _graphZero - barHeight - 1, format);
+                            }
                         } else {
-                            outputGraphics.DrawString(text, this._dataLabelFont, new SolidBrush(_dataLabelColor), bx + _barWidth / 2,
-                                _graphZero - barHeight - 1, format);
-                        }
-                    } else {
                         
-                        if (barHeight >= 0) {
-                            outputGraphics.TranslateTransform(bx + (_barWidth - _dataLabelFont.Height) / 2, _graphZero - barHeight - 1);
-                            format.Alignment = StringAlignment.Near;
-                        } else {
-                            outputGraphics.TranslateTransform(bx + (_barWidth - _dataLabelFont.Height) / 2, _graphZero - barHeight + 1);
-                            format.Alignment = StringAlignment.Far;
+                            if (barHeight >= 0) {
+                                outputGraphics.TranslateTransform(bx + (_barWidth - _dataLabelFont.Height) / 2, _graphZero - barHeight - 1);
+                                format.Alignment = StringAlignment.Near;
+                            } else {
+                                outputGraphics.TranslateTransform(bx + (_barWidth - _dataLabelFont.Height) / 2, _graphZero - barHeight + 1);
+                                format.Alignment = StringAlignment.Far;
+                            }
+
+                            outputGraphics.RotateTransform(-90);
+
+                            outputGraphics.DrawString(text, this._dataLabelFont, new SolidBrush(_dataLabelColor), 0, 0, format);
+
+                            outputGraphics.ResetTransform();
                         }
 
-                        outputGraphics.RotateTransform(-90);
-
-                        outputGraphics.DrawString(text, this._dataLabelFont, new SolidBrush(_dataLabelColor), 0, 0, format);
-
-                        outputGraphics.ResetTransform();
+                        outputGraphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.SystemDefault;
                     }
-
-                    outputGraphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.SystemDefault;
                 } else {
 
                     if ((this._graphType & SmartGraphType.Dot) != 0) {
