@@ -77,9 +77,9 @@ namespace CustomControls.Tests
 			ProcessListItem running = new ProcessListItem("Running", 1);
 			ProcessList.ProcessList list = List(new ProcessListItem("Plain", 0), running);
 			list.BackColor = Color.Red;
-			Bitmap empty = Ui.Render(list);
+			Bitmap rendered = Ui.Render(list);
 			Func<Color, bool> red = c => c.R > 200 && c.G < 50 && c.B < 50;
-			Assert.Equal(0, Ui.Count(empty, new Rectangle(25, 25, 140, 38), red));
+			Assert.Equal(0, Ui.Count(rendered, new Rectangle(25, 25, 140, 38), red));
 
 			running.Running = true;
 			Color before = Ui.Render(list).GetPixel(60, Row(1, 0).Y - 4);
