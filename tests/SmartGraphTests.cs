@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using CustomControls.SmartGraph;
 using Xunit;
@@ -106,6 +108,90 @@ namespace CustomControls.Tests
 			graph.ShowBarValues = true;
 			Bitmap shown = Ui.Render(graph);
 			Assert.True(Ui.Count(shown, new Rectangle(0, 0, graph.Width, graph.Height), red) > 0);
+		}
+
+		static string[] YTickLabels(SmartGraph.SmartGraph graph)
+		{
+			Array ticks = (Array)typeof(SmartGraph.SmartGraph).GetField("_yTickMarks", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(graph);
+			List<string> labels = new List<string>();
+			foreach (object tick in ticks)
+				labels.Add((string)tick.GetType().GetField("Text").GetValue(tick));
+			return labels.ToArray();
+		}
+
+		[Fact]
+		public void MillionsTickLabelsKeepTheirFraction()
+		{
+			SmartGraph.SmartGraph graph = Graph();
+			graph.Draw(new GraphValue[] { new GraphValue(1200000, "a"), new GraphValue(2500000, "b") });
+
+			string[] labels = YTickLabels(graph);
+			Assert.Equal(labels.Length, new HashSet<string>(labels).Count);
+			Assert.Contains("0.5M", labels);
+		}
+
+		[Fact]
+		public void YAxisTitleAloneGetsRoomLeftOfTheAxisLabels()
+		{
+			SmartGraph.SmartGraph graph = Graph();
+			graph.YAxisTitle = "Amount";
+			graph.AxisTitleColor = Color.Red;
+			graph.AxisLabelColor = Color.Blue;
+			graph.Draw(Values());
+
+			Bitmap bitmap = Ui.Render(graph);
+			int titleRight = -1, labelLeft = bitmap.Width;
+			for (int x = 0; x < bitmap.Width; x++)
+				for (int y = 0; y < bitmap.Height; y++)
+				{
+					Color c = bitmap.GetPixel(x, y);
+					if (c.R > 150 && c.G < 80 && c.B < 80)
+						titleRight = Math.Max(titleRight, x);
+					if (c.B > 150 && c.R < 80 && c.G < 80)
+						labelLeft = Math.Min(labelLeft, x);
+				}
+			Assert.True(titleRight >= 0);
+			Assert.True(titleRight < labelLeft, titleRight + " < " + labelLeft);
+		}
+
+		[Fact]
+		public void OrderTwoTrendlineFitsAParabolaOfManyPoints()
+		{
+			GraphValue[] data = new GraphValue[300];
+			for (int i = 0; i < data.Length; i++)
+				data[i] = new GraphValue((i - 149) * (i - 149), "");
+			SmartGraph.SmartGraph graph = Graph();
+			graph.TrendlineColor = Color.Magenta;
+			graph.TrendlineLineSize = 3;
+			graph.ShowTrendline = true;
+			graph.TrendlineOrder = 2;
+			graph.Draw(data);
+
+			// the parabola rises to the top of the graph at both ends
+			Bitmap bitmap = Ui.Render(graph);
+			Assert.True(Ui.Count(bitmap, new Rectangle(0, 0, bitmap.Width, bitmap.Height / 4), c => c.ToArgb() == Color.Magenta.ToArgb()) > 0);
+		}
+
+		[Fact]
+		public void ShrinkingToNothingOrRedrawingFewerValuesUnderTheMouseDoesNotThrow()
+		{
+			SmartGraph.SmartGraph graph = Graph();
+			Exception thrown = null;
+			ThreadExceptionEventHandler keep = (sender, e) => thrown = e.Exception;
+			Application.ThreadException += keep;
+			for (int width = graph.Width; width >= 0; width--)
+				graph.Size = new Size(width, 200);
+			graph.Size = new Size(300, 0);
+			Application.ThreadException -= keep;
+			Assert.Null(thrown);
+			graph.Size = new Size(300, 200);
+
+			GraphValue[] data = Values();
+			graph.Draw(data);
+			Point last = ClickEverywhere(graph, data)[3];
+			Ui.Raise(graph, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, last.X, last.Y, 0));
+			graph.Draw(new GraphValue[] { new GraphValue(1, "one") });
+			Ui.Raise(graph, "OnMouseLeave", EventArgs.Empty);
 		}
 
 		[Fact]

@@ -166,6 +166,8 @@ namespace CustomControls
 			rect_clip = rect;
 			draw_item(g,rect_clip,this.SelectedIndex);
 			e.Graphics.DrawImage(backBuffer, 0, 0);
+			g.Dispose();
+			backBuffer.Dispose();
 		}
 	
 		protected override void OnDrawItem(System.Windows.Forms.DrawItemEventArgs e)

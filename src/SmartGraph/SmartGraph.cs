@@ -589,6 +589,7 @@ namespace CustomControls.SmartGraph {
         public void Draw(GraphValue[] data) {
 
             _data = data;
+            _lastHoveredItem = -1;
             CalculateTrendline();
             draw_graph();
         }
@@ -769,11 +770,11 @@ namespace CustomControls.SmartGraph {
 
                         sumY += value;
                         sumX += i;
-                        sumX2 += (i * i);
-                        sumX3 += (i * i * i);
-                        sumX4 += (i * i * i * i);
+                        sumX2 += ((double)i * i);
+                        sumX3 += ((double)i * i * i);
+                        sumX4 += ((double)i * i * i * i);
                         sumXY += i * value;
-                        sumX2Y += i * i * value;
+                        sumX2Y += (double)i * i * value;
                     } else {
                         invalidData++;
                     }
@@ -1185,6 +1186,10 @@ namespace CustomControls.SmartGraph {
 
         // clears the drawing area and redraws it from the internal storage
         protected void draw_graph(Graphics g) {
+            // nothing to draw on, e.g. while the parent form is minimized
+            if (this.Width == 0 || this.Height == 0)
+                return;
+
             // creates a smooth bitmap to double buffer the drawing
             Bitmap outputBitmap = new Bitmap(this.Width, this.Height);
             Graphics outputGraphics = Graphics.FromImage(outputBitmap);
@@ -1319,7 +1324,7 @@ namespace CustomControls.SmartGraph {
             }
 
             // adjust for the axis title
-            if (_xAxisTitle.Length > 0) {
+            if (_yAxisTitle.Length > 0) {
                 _graphLeft += _axisTitleFont.Height;
             }
 
@@ -1334,7 +1339,7 @@ namespace CustomControls.SmartGraph {
             // recalculate the spacing for x axis labels
             SizeF dataLabelSize = outputGraphics.MeasureString(dataLargestString, _axisLabelFont);
             int xCoverage = ((int)dataLabelSize.Width + 2) * _data.Length;
-            int skipNum = (xCoverage / _graphWidth) + 1;
+            int skipNum = (xCoverage / System.Math.Max(_graphWidth, 1)) + 1;
 
 
             Array.Resize(ref this._xTickMarks, _data.Length);
@@ -1361,7 +1366,7 @@ namespace CustomControls.SmartGraph {
 
                 // create a nicer looking axis
                 if (units >= 6) {
-                    this._yTickMarks[i] = new TickMark(pxPosition, value_string((int)(yAbsValue / 1000000),
+                    this._yTickMarks[i] = new TickMark(pxPosition, value_string(yAbsValue / 1000000,
                         (int)System.Math.Log10(900000.0 * yNumTickMarks / _yExtent) + 1) + "M", true);
                 } else if (units >= 3) {
                     this._yTickMarks[i] = new TickMark(pxPosition, value_string(yAbsValue / 1000,

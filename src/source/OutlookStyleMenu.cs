@@ -478,6 +478,8 @@ namespace CustomControls.OutlookStyleMenu
 			graphics.DrawLine(new Pen(LineColor), 0, this.Height - 1, this.Width - 1, this.Height - 1);
 
 			e.Graphics.DrawImage(image, 0, 0);
+			graphics.Dispose();
+			image.Dispose();
 
 			this.ReversibleFrameDrawn = false;
 		}

@@ -529,6 +529,8 @@ namespace CustomControls
 
             //double buffer, draw behind all controls
             e.Graphics.DrawImage(doubleBuffer, 0, 0);
+            g.Dispose();
+            doubleBuffer.Dispose();
         }
         #endregion
     }
