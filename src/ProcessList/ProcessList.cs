@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 namespace CustomControls.ProcessList
@@ -187,17 +186,15 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				ProcessListItemCollection processListItemCollection;
-				processListItemCollection = this._Items;
-				return processListItemCollection;
+				return this._Items;
 			}
 			set
 			{
-				int num = 0;
-				while (num < value.Count)
+				int i = 0;
+				while (i < value.Count)
 				{
-					this._Items.Add(value.Item(num));
-					num++;
+					this._Items.Add(value.Item(i));
+					i++;
 				}
 			}
 		}
@@ -208,9 +205,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Icon icon;
-				icon = this._GripIcon;
-				return icon;
+				return this._GripIcon;
 			}
 			set
 			{
@@ -225,9 +220,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Icon icon;
-				icon = this._DropDownIcon;
-				return icon;
+				return this._DropDownIcon;
 			}
 			set
 			{
@@ -242,9 +235,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Image image;
-				image = this._RemoveImage;
-				return image;
+				return this._RemoveImage;
 			}
 			set
 			{
@@ -259,9 +250,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Image image;
-				image = this._RetryImage;
-				return image;
+				return this._RetryImage;
 			}
 			set
 			{
@@ -276,9 +265,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Image image;
-				image = this._PauseImage;
-				return image;
+				return this._PauseImage;
 			}
 			set
 			{
@@ -293,9 +280,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Image image;
-				image = this._InfoImage;
-				return image;
+				return this._InfoImage;
 			}
 			set
 			{
@@ -310,9 +295,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._LineColor;
-				return color;
+				return this._LineColor;
 			}
 			set
 			{
@@ -327,9 +310,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Font font;
-				font = this._ItemFont;
-				return font;
+				return this._ItemFont;
 			}
 			set
 			{
@@ -344,9 +325,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Font font;
-				font = this._HeaderFont;
-				return font;
+				return this._HeaderFont;
 			}
 			set
 			{
@@ -362,9 +341,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				int num;
-				num = this._ItemHeight;
-				return num;
+				return this._ItemHeight;
 			}
 			set
 			{
@@ -387,9 +364,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				int num;
-				num = this._HeaderHeight;
-				return num;
+				return this._HeaderHeight;
 			}
 			set
 			{
@@ -412,9 +387,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				string str;
-				str = this._Text;
-				return str;
+				return this._Text;
 			}
 			set
 			{
@@ -430,9 +403,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				ColorSchemes colorScheme;
-				colorScheme = this._ColorScheme;
-				return colorScheme;
+				return this._ColorScheme;
 			}
 			set
 			{
@@ -447,9 +418,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemColorPassive1;
-				return color;
+				return this._ItemColorPassive1;
 			}
 			set
 			{
@@ -464,9 +433,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemColorPassive2;
-				return color;
+				return this._ItemColorPassive2;
 			}
 			set
 			{
@@ -481,9 +448,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemColorPassive3;
-				return color;
+				return this._ItemColorPassive3;
 			}
 			set
 			{
@@ -498,9 +463,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemColorPassive4;
-				return color;
+				return this._ItemColorPassive4;
 			}
 			set
 			{
@@ -515,9 +478,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemColorHighlight1;
-				return color;
+				return this._ItemColorHighlight1;
 			}
 			set
 			{
@@ -532,9 +493,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemColorHighlight2;
-				return color;
+				return this._ItemColorHighlight2;
 			}
 			set
 			{
@@ -549,9 +508,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemColorHighlight3;
-				return color;
+				return this._ItemColorHighlight3;
 			}
 			set
 			{
@@ -566,9 +523,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemColorHighlight4;
-				return color;
+				return this._ItemColorHighlight4;
 			}
 			set
 			{
@@ -583,9 +538,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemColorHover1;
-				return color;
+				return this._ItemColorHover1;
 			}
 			set
 			{
@@ -600,9 +553,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemColorHover2;
-				return color;
+				return this._ItemColorHover2;
 			}
 			set
 			{
@@ -617,9 +568,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemColorHover3;
-				return color;
+				return this._ItemColorHover3;
 			}
 			set
 			{
@@ -634,9 +583,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemColorHover4;
-				return color;
+				return this._ItemColorHover4;
 			}
 			set
 			{
@@ -651,9 +598,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemColorRunning1;
-				return color;
+				return this._ItemColorRunning1;
 			}
 			set
 			{
@@ -668,9 +613,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemColorRunning2;
-				return color;
+				return this._ItemColorRunning2;
 			}
 			set
 			{
@@ -685,9 +628,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemColorRunning3;
-				return color;
+				return this._ItemColorRunning3;
 			}
 			set
 			{
@@ -702,9 +643,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemColorRunning4;
-				return color;
+				return this._ItemColorRunning4;
 			}
 			set
 			{
@@ -719,9 +658,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemColorRunningHover1;
-				return color;
+				return this._ItemColorRunningHover1;
 			}
 			set
 			{
@@ -736,9 +673,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemColorRunningHover2;
-				return color;
+				return this._ItemColorRunningHover2;
 			}
 			set
 			{
@@ -753,9 +688,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemColorRunningHover3;
-				return color;
+				return this._ItemColorRunningHover3;
 			}
 			set
 			{
@@ -770,9 +703,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemColorRunningHover4;
-				return color;
+				return this._ItemColorRunningHover4;
 			}
 			set
 			{
@@ -787,9 +718,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemButtonColorPassive1;
-				return color;
+				return this._ItemButtonColorPassive1;
 			}
 			set
 			{
@@ -804,9 +733,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemButtonColorPassive2;
-				return color;
+				return this._ItemButtonColorPassive2;
 			}
 			set
 			{
@@ -821,9 +748,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemButtonColorPassive3;
-				return color;
+				return this._ItemButtonColorPassive3;
 			}
 			set
 			{
@@ -838,9 +763,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemButtonColorPassive4;
-				return color;
+				return this._ItemButtonColorPassive4;
 			}
 			set
 			{
@@ -855,9 +778,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemButtonColorHover1;
-				return color;
+				return this._ItemButtonColorHover1;
 			}
 			set
 			{
@@ -872,9 +793,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemButtonColorHover2;
-				return color;
+				return this._ItemButtonColorHover2;
 			}
 			set
 			{
@@ -889,9 +808,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemButtonColorHover3;
-				return color;
+				return this._ItemButtonColorHover3;
 			}
 			set
 			{
@@ -906,9 +823,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemButtonColorHover4;
-				return color;
+				return this._ItemButtonColorHover4;
 			}
 			set
 			{
@@ -923,9 +838,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemButtonColorRunning1;
-				return color;
+				return this._ItemButtonColorRunning1;
 			}
 			set
 			{
@@ -940,9 +853,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemButtonColorRunning2;
-				return color;
+				return this._ItemButtonColorRunning2;
 			}
 			set
 			{
@@ -957,9 +868,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemButtonColorRunning3;
-				return color;
+				return this._ItemButtonColorRunning3;
 			}
 			set
 			{
@@ -974,9 +883,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemButtonColorRunning4;
-				return color;
+				return this._ItemButtonColorRunning4;
 			}
 			set
 			{
@@ -991,9 +898,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemButtonColorRunningHover1;
-				return color;
+				return this._ItemButtonColorRunningHover1;
 			}
 			set
 			{
@@ -1008,9 +913,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemButtonColorRunningHover2;
-				return color;
+				return this._ItemButtonColorRunningHover2;
 			}
 			set
 			{
@@ -1025,9 +928,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemButtonColorRunningHover3;
-				return color;
+				return this._ItemButtonColorRunningHover3;
 			}
 			set
 			{
@@ -1042,9 +943,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._ItemButtonColorRunningHover4;
-				return color;
+				return this._ItemButtonColorRunningHover4;
 			}
 			set
 			{
@@ -1059,9 +958,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._HeaderColorPassive1;
-				return color;
+				return this._HeaderColorPassive1;
 			}
 			set
 			{
@@ -1076,9 +973,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._HeaderColorPassive2;
-				return color;
+				return this._HeaderColorPassive2;
 			}
 			set
 			{
@@ -1093,9 +988,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._HeaderColorPassive3;
-				return color;
+				return this._HeaderColorPassive3;
 			}
 			set
 			{
@@ -1110,9 +1003,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._HeaderColorPassive4;
-				return color;
+				return this._HeaderColorPassive4;
 			}
 			set
 			{
@@ -1127,9 +1018,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._HeaderColorHover1;
-				return color;
+				return this._HeaderColorHover1;
 			}
 			set
 			{
@@ -1144,9 +1033,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._HeaderColorHover2;
-				return color;
+				return this._HeaderColorHover2;
 			}
 			set
 			{
@@ -1161,9 +1048,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._HeaderColorHover3;
-				return color;
+				return this._HeaderColorHover3;
 			}
 			set
 			{
@@ -1178,9 +1063,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._HeaderColorHover4;
-				return color;
+				return this._HeaderColorHover4;
 			}
 			set
 			{
@@ -1195,9 +1078,7 @@ namespace CustomControls.ProcessList
 		{
 			get
 			{
-				Color color;
-				color = this._LineColor;
-				return color;
+				return this._LineColor;
 			}
 			set
 			{
@@ -1209,14 +1090,10 @@ namespace CustomControls.ProcessList
 		[Description("Determines whether the grip bar is shown")]
 		public bool ShowGrip
 		{
-			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				bool flag;
-				flag = this._ShowGrip;
-				return flag;
+				return this._ShowGrip;
 			}
-			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
 				this._ShowGrip = value;
@@ -1229,14 +1106,10 @@ namespace CustomControls.ProcessList
 		[Description("Determines whether the items can be paused")]
 		public bool PauseEnable
 		{
-			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				bool flag;
-				flag = this._PauseEnable;
-				return flag;
+				return this._PauseEnable;
 			}
-			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
 				this._PauseEnable = value;
@@ -1249,14 +1122,10 @@ namespace CustomControls.ProcessList
 		[DefaultValue(true)]
 		public new bool Enabled
 		{
-			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				bool flag;
-				flag = this._Enabled;
-				return flag;
+				return this._Enabled;
 			}
-			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
 				if (this._Enabled != value)
@@ -1269,16 +1138,16 @@ namespace CustomControls.ProcessList
 
 		public ProcessList()
 		{
-			bool flag = false;
+			bool constructed = false;
 			try
 			{
 				this.InitializeComponent();
 				this.ProcessList_Setup();
-				flag = true;
+				constructed = true;
 			}
 			finally
 			{
-				if (!flag)
+				if (!constructed)
 				{
 					base.Dispose(true);
 				}
@@ -1289,11 +1158,7 @@ namespace CustomControls.ProcessList
 		{
 			if (this.components != null)
 			{
-				IDisposable disposable = this.components;
-				if (disposable != null)
-				{
-					disposable.Dispose();
-				}
+				this.components.Dispose();
 			}
 		}
 
@@ -1320,13 +1185,12 @@ namespace CustomControls.ProcessList
 		}
 
 		[SpecialName]
-		protected void raise_RemoveAllClicked(object value0, EventArgs value1)
+		protected void raise_RemoveAllClicked(object sender, EventArgs e)
 		{
-			EventHandler eventHandler = null;
-			eventHandler = this._RemoveAllClicked;
+			EventHandler eventHandler = this._RemoveAllClicked;
 			if (eventHandler != null)
 			{
-				eventHandler(value0, value1);
+				eventHandler(sender, e);
 			}
 		}
 
@@ -1347,13 +1211,12 @@ namespace CustomControls.ProcessList
 		}
 
 		[SpecialName]
-		protected void raise_RemoveItemClicked(object value0, EventArgs value1)
+		protected void raise_RemoveItemClicked(object sender, EventArgs e)
 		{
-			EventHandler eventHandler = null;
-			eventHandler = this._RemoveItemClicked;
+			EventHandler eventHandler = this._RemoveItemClicked;
 			if (eventHandler != null)
 			{
-				eventHandler(value0, value1);
+				eventHandler(sender, e);
 			}
 		}
 
@@ -1374,13 +1237,12 @@ namespace CustomControls.ProcessList
 		}
 
 		[SpecialName]
-		protected void raise_RetryAllClicked(object value0, EventArgs value1)
+		protected void raise_RetryAllClicked(object sender, EventArgs e)
 		{
-			EventHandler eventHandler = null;
-			eventHandler = this._RetryAllClicked;
+			EventHandler eventHandler = this._RetryAllClicked;
 			if (eventHandler != null)
 			{
-				eventHandler(value0, value1);
+				eventHandler(sender, e);
 			}
 		}
 
@@ -1401,13 +1263,12 @@ namespace CustomControls.ProcessList
 		}
 
 		[SpecialName]
-		protected void raise_RetryItemClicked(object value0, EventArgs value1)
+		protected void raise_RetryItemClicked(object sender, EventArgs e)
 		{
-			EventHandler eventHandler = null;
-			eventHandler = this._RetryItemClicked;
+			EventHandler eventHandler = this._RetryItemClicked;
 			if (eventHandler != null)
 			{
-				eventHandler(value0, value1);
+				eventHandler(sender, e);
 			}
 		}
 
@@ -1428,13 +1289,12 @@ namespace CustomControls.ProcessList
 		}
 
 		[SpecialName]
-		protected void raise_PauseAllClicked(object value0, EventArgs value1)
+		protected void raise_PauseAllClicked(object sender, EventArgs e)
 		{
-			EventHandler eventHandler = null;
-			eventHandler = this._PauseAllClicked;
+			EventHandler eventHandler = this._PauseAllClicked;
 			if (eventHandler != null)
 			{
-				eventHandler(value0, value1);
+				eventHandler(sender, e);
 			}
 		}
 
@@ -1455,13 +1315,12 @@ namespace CustomControls.ProcessList
 		}
 
 		[SpecialName]
-		protected void raise_ItemInfoClicked(object value0, EventArgs value1)
+		protected void raise_ItemInfoClicked(object sender, EventArgs e)
 		{
-			EventHandler eventHandler = null;
-			eventHandler = this._ItemInfoClicked;
+			EventHandler eventHandler = this._ItemInfoClicked;
 			if (eventHandler != null)
 			{
-				eventHandler(value0, value1);
+				eventHandler(sender, e);
 			}
 		}
 
@@ -1482,20 +1341,18 @@ namespace CustomControls.ProcessList
 		}
 
 		[SpecialName]
-		protected void raise_DisabledClicked(object value0, EventArgs value1)
+		protected void raise_DisabledClicked(object sender, EventArgs e)
 		{
-			EventHandler eventHandler = null;
-			eventHandler = this._DisabledClicked;
+			EventHandler eventHandler = this._DisabledClicked;
 			if (eventHandler != null)
 			{
-				eventHandler(value0, value1);
+				eventHandler(sender, e);
 			}
 		}
 
 		private void ProcessList_Setup()
 		{
-			Assembly executingAssembly = null;
-			executingAssembly = Assembly.GetExecutingAssembly();
+			Assembly executingAssembly = Assembly.GetExecutingAssembly();
 			this.SetStyle(ControlStyles.AllPaintingInWmPaint, true);
 			this.SetStyle(ControlStyles.OptimizedDoubleBuffer, true);
 			this.SetStyle(ControlStyles.ResizeRedraw, true);
@@ -1535,7 +1392,7 @@ namespace CustomControls.ProcessList
 			this._Scrollbar.Width = 17;
 		}
 
-		public void ProcessList_MouseClick(object c, MouseEventArgs e)
+		public void ProcessList_MouseClick(object sender, MouseEventArgs e)
 		{
 			ProcessListItem item = null;
 			base.Focus();
@@ -1579,7 +1436,7 @@ namespace CustomControls.ProcessList
 			}
 		}
 
-		public void ProcessList_MouseDoubleClick(object c, MouseEventArgs e)
+		public void ProcessList_MouseDoubleClick(object sender, MouseEventArgs e)
 		{
 			if (this.GetDropDownRectangle().Contains(e.X, e.Y))
 			{
@@ -1591,12 +1448,12 @@ namespace CustomControls.ProcessList
 			}
 		}
 
-		public void ProcessList_MouseDown(object c, MouseEventArgs e)
+		public void ProcessList_MouseDown(object sender, MouseEventArgs e)
 		{
 			this.IsResizing = this.GetGripRectangle().Contains(e.X, e.Y);
 		}
 
-		public void ProcessList_MouseLeave(object c, EventArgs e)
+		public void ProcessList_MouseLeave(object sender, EventArgs e)
 		{
 			if (this._HoveringItem != null)
 			{
@@ -1610,28 +1467,17 @@ namespace CustomControls.ProcessList
 			}
 		}
 
-		public void ProcessList_MouseMove(object c, MouseEventArgs e)
+		public void ProcessList_MouseMove(object sender, MouseEventArgs e)
 		{
 			ProcessListItem item;
-			ProcessListItem hoveringItem = null;
-			int num;
-			int num2;
-			int num3;
-			Rectangle rectangle;
-			Rectangle rectangle1;
-			Rectangle rectangle2;
-			Rectangle rectangle3;
-			item = null;
 			this._DropDownHovering = false;
-			hoveringItem = this._HoveringItem;
+			ProcessListItem hoveringItem = this._HoveringItem;
 			this._HoveringItem = null;
 			if (!this.IsResizing)
 			{
-				rectangle3 = this.GetGripRectangle();
-				if (!rectangle3.Contains(e.X, e.Y))
+				if (!this.GetGripRectangle().Contains(e.X, e.Y))
 				{
-					rectangle2 = this.GetDropDownRectangle();
-					if (rectangle2.Contains(e.X, e.Y))
+					if (this.GetDropDownRectangle().Contains(e.X, e.Y))
 					{
 						this.Cursor = Cursors.Hand;
 						this._DropDownHovering = true;
@@ -1648,10 +1494,10 @@ namespace CustomControls.ProcessList
 						item = this.GetItem(e.X, e.Y);
 						if (item != null)
 						{
-							int num4 = this.Items.IndexOf(item);
+							int index = this.Items.IndexOf(item);
 							if (e.X >= ProcessList.ItemImageButtonWidth || item.Running)
 							{
-								if (this.InfoImage != null && this.GetItemInfoImageRectangle(num4 - this._Scrollbar.Value).Contains(e.X, e.Y))
+								if (this.InfoImage != null && this.GetItemInfoImageRectangle(index - this._Scrollbar.Value).Contains(e.X, e.Y))
 								{
 									this.Cursor = Cursors.Hand;
 									if (hoveringItem == item)
@@ -1671,8 +1517,7 @@ namespace CustomControls.ProcessList
 								}
 								else
 								{
-									rectangle1 = this.GetItemRectangle(num4 - this._Scrollbar.Value);
-									if (rectangle1.Contains(e.X, e.Y))
+									if (this.GetItemRectangle(index - this._Scrollbar.Value).Contains(e.X, e.Y))
 									{
 										this.Cursor = Cursors.Default;
 										if (hoveringItem != item)
@@ -1742,51 +1587,31 @@ namespace CustomControls.ProcessList
 				{
 					base.Height++;
 				}
-				rectangle = this.GetHeaderRectangle();
-				rectangle1 = this.GetGripRectangle();
-				num3 = (int)Math.Floor((double)((this.Height - rectangle.Height - rectangle1.Height) / this.ItemHeight));
-				if (num3 > 2)
-				{
-					num2 = 1;
-				}
-				else
-				{
-					num2 = 0;
-				}
-				this.CanShrink = num2 != 0;
-				if (num3 < ProcessList.MaxItems)
-				{
-					num = 1;
-				}
-				else
-				{
-					num = 0;
-				}
-				this.CanGrow = num != 0;
+				Rectangle headerRectangle = this.GetHeaderRectangle();
+				Rectangle gripRectangle = this.GetGripRectangle();
+				int itemCount = (int)Math.Floor((double)((this.Height - headerRectangle.Height - gripRectangle.Height) / this.ItemHeight));
+				this.CanShrink = itemCount > 2;
+				this.CanGrow = itemCount < ProcessList.MaxItems;
 				this.Cursor = Cursors.SizeNS;
 			}
 			this.Invalidate();
 		}
 
-		public void ProcessList_MouseUp(object c, MouseEventArgs e)
+		public void ProcessList_MouseUp(object sender, MouseEventArgs e)
 		{
 			this.IsResizing = false;
 			this.Cursor = Cursors.Default;
 		}
 
-		public void ProcessList_MouseWheel(object c, MouseEventArgs e)
+		public void ProcessList_MouseWheel(object sender, MouseEventArgs e)
 		{
-			int num1;
-			int num2;
 			if (e.Delta <= 0)
 			{
 				if (e.Delta < 0)
 				{
 					if (this._Scrollbar.Value < this._Scrollbar.Maximum)
 					{
-						num2 = this._Scrollbar.Value;
-						num2 = num2 + 1;
-						this._Scrollbar.Value = num2;
+						this._Scrollbar.Value++;
 					}
 					this.Invalidate();
 				}
@@ -1794,33 +1619,27 @@ namespace CustomControls.ProcessList
 			}
 			if (this._Scrollbar.Value > 0)
 			{
-				num1 = this._Scrollbar.Value;
-				num1 = num1 - 1;
-				this._Scrollbar.Value = num1;
+				this._Scrollbar.Value--;
 			}
 			this.Invalidate();
 		}
 
-		public void ProcessList_Paint(object c, PaintEventArgs e)
+		public void ProcessList_Paint(object sender, PaintEventArgs e)
 		{
-			Graphics graphics;
-			int clientSize;
-			Bitmap bitmap = null;
-			graphics = null;
-			bitmap = new Bitmap(this.Width, this.Height);
-			graphics = Graphics.FromImage(bitmap);
+			Bitmap bitmap = new Bitmap(this.Width, this.Height);
+			Graphics graphics = Graphics.FromImage(bitmap);
 			if (this._Scrollbar.Top != this.GetHeaderRectangle().Height + 1)
 			{
 				this._Scrollbar.Top = this.GetHeaderRectangle().Height + 1;
 			}
 			Rectangle headerRectangle = this.GetHeaderRectangle();
 			Rectangle gripRectangle = this.GetGripRectangle();
-			clientSize = this.Height - headerRectangle.Height - gripRectangle.Height - 1;
+			int clientSize = this.Height - headerRectangle.Height - gripRectangle.Height - 1;
 			if (this._Scrollbar.Height != clientSize)
 			{
 				this._Scrollbar.Height = clientSize;
 			}
-			if (this._Scrollbar.Left != this.Width - 18)
+			if (this._Scrollbar.Left != this.Width - this._Scrollbar.Width - 1)
 			{
 				this._Scrollbar.Left = this.Width - this._Scrollbar.Width - 1;
 			}
@@ -1836,15 +1655,15 @@ namespace CustomControls.ProcessList
 				this._Scrollbar.Enabled = true;
 				this._Scrollbar.Maximum = count;
 			}
-			int num1 = 0;
-			while (num1 < this.Items.Count)
+			int i = 0;
+			while (i < this.Items.Count)
 			{
-				if (num1 * this.ItemHeight >= clientSize)
+				if (i * this.ItemHeight >= clientSize)
 				{
 					break;
 				}
-				this.PaintItem(num1 + this._Scrollbar.Value, graphics);
-				num1++;
+				this.PaintItem(i + this._Scrollbar.Value, graphics);
+				i++;
 			}
 			graphics.DrawLine(new Pen(this.GetLineColor()), 0, 0, 0, this.Height);
 			graphics.DrawLine(new Pen(this.GetLineColor()), this.Width - 1, 0, this.Width - 1, this.Height);
@@ -1865,7 +1684,7 @@ namespace CustomControls.ProcessList
 			}
 		}
 
-		public void ProcessList_ScrollbarScroll(object c, ScrollEventArgs e)
+		public void ProcessList_ScrollbarScroll(object sender, ScrollEventArgs e)
 		{
 			base.Focus();
 			this.Invalidate();
@@ -1876,82 +1695,47 @@ namespace CustomControls.ProcessList
 			this.PaintItem(this.Items.IndexOf(item), base.CreateGraphics());
 		}
 
-		private void PaintHeader(Graphics c)
+		private void PaintHeader(Graphics g)
 		{
-			Icon dropDownIcon = null;
-			Rectangle rectangle;
-			Color color;
-			Rectangle headerRectangle;
-			Rectangle rectangle1;
-			Rectangle dropDownRectangle;
-			Rectangle rectangle2;
-			Rectangle rectangle4;
-			Color headerColor1 = this.GetHeaderColor(ItemState.Passive, 3);
-			Color headerColor2 = this.GetHeaderColor(ItemState.Passive, 2);
-			Color headerColor3 = this.GetHeaderColor(ItemState.Passive, 1);
-			Color headerColor4 = this.GetHeaderColor(ItemState.Passive, 0);
-			Rectangle rectangle6 = this.GetHeaderRectangle();
-			this.FillItem(rectangle6, c, headerColor4, headerColor3, headerColor2, headerColor1);
+			this.FillItem(this.GetHeaderRectangle(), g, this.GetHeaderColor(ItemState.Passive, 0), this.GetHeaderColor(ItemState.Passive, 1), this.GetHeaderColor(ItemState.Passive, 2), this.GetHeaderColor(ItemState.Passive, 3));
 			if (!this._DropDownHovering)
 			{
-				Color color5 = this.GetHeaderColor(ItemState.Passive, 3);
-				Color color6 = this.GetHeaderColor(ItemState.Passive, 2);
-				Color color7 = this.GetHeaderColor(ItemState.Passive, 1);
-				Color color8 = this.GetHeaderColor(ItemState.Passive, 0);
-				dropDownRectangle = this.GetDropDownRectangle();
-				this.FillItem(dropDownRectangle, c, color8, color7, color6, color5);
+				this.FillItem(this.GetDropDownRectangle(), g, this.GetHeaderColor(ItemState.Passive, 0), this.GetHeaderColor(ItemState.Passive, 1), this.GetHeaderColor(ItemState.Passive, 2), this.GetHeaderColor(ItemState.Passive, 3));
 			}
 			else
 			{
-				Color headerColor5 = this.GetHeaderColor(ItemState.Hovering, 3);
-				Color color9 = this.GetHeaderColor(ItemState.Hovering, 2);
-				Color color10 = this.GetHeaderColor(ItemState.Hovering, 1);
-				Color color11 = this.GetHeaderColor(ItemState.Hovering, 0);
-				rectangle1 = this.GetDropDownRectangle();
-				this.FillItem(rectangle1, c, color11, color10, color9, headerColor5);
+				this.FillItem(this.GetDropDownRectangle(), g, this.GetHeaderColor(ItemState.Hovering, 0), this.GetHeaderColor(ItemState.Hovering, 1), this.GetHeaderColor(ItemState.Hovering, 2), this.GetHeaderColor(ItemState.Hovering, 3));
 			}
 			if (this.DropDownIcon != null)
 			{
-				dropDownIcon = this.DropDownIcon;
-				Rectangle dropDownRectangle2 = this.GetDropDownRectangle();
-				Rectangle rectangle7 = this.GetDropDownRectangle();
-				Rectangle dropDownRectangle3 = this.GetDropDownRectangle();
-				Rectangle dropDownRectangle4 = this.GetDropDownRectangle();
-				headerRectangle = new Rectangle(dropDownRectangle3.X + (dropDownRectangle4.Width / 2 - dropDownIcon.Width / 2), dropDownRectangle2.Y + (rectangle7.Height / 2 - dropDownIcon.Height / 2 + 1), dropDownIcon.Width, dropDownIcon.Height);
-				rectangle = headerRectangle;
-				c.DrawIcon(dropDownIcon, rectangle);
+				Icon dropDownIcon = this.DropDownIcon;
+				Rectangle dropDownRectangle = this.GetDropDownRectangle();
+				g.DrawIcon(dropDownIcon, new Rectangle(dropDownRectangle.X + (dropDownRectangle.Width / 2 - dropDownIcon.Width / 2), dropDownRectangle.Y + (dropDownRectangle.Height / 2 - dropDownIcon.Height / 2 + 1), dropDownIcon.Width, dropDownIcon.Height));
 			}
-			rectangle2 = this.GetDropDownRectangle();
-			rectangle2.Y = rectangle2.Y + 1;
-			rectangle2.Width = 2;
-			rectangle2.Height = rectangle2.Height - 2;
+			Rectangle separatorRectangle = this.GetDropDownRectangle();
+			separatorRectangle.Y = separatorRectangle.Y + 1;
+			separatorRectangle.Width = 2;
+			separatorRectangle.Height = separatorRectangle.Height - 2;
 			if (!this._DropDownHovering)
 			{
-				color = this.GetHeaderColor(ItemState.Passive, 0);
-				this.PaintButtonSeparator(rectangle2, c, color, true);
+				this.PaintButtonSeparator(separatorRectangle, g, this.GetHeaderColor(ItemState.Passive, 0), true);
 			}
 			else
 			{
-				color = this.GetHeaderColor(ItemState.Hovering, 0);
-				this.PaintButtonSeparator(rectangle2, c, color, true);
+				this.PaintButtonSeparator(separatorRectangle, g, this.GetHeaderColor(ItemState.Hovering, 0), true);
 			}
-			rectangle4 = this.GetHeaderRectangle();
-			c.DrawRectangle(new Pen(this.GetLineColor()), rectangle4);
-			Rectangle rectangle8 = this.GetHeaderRectangle();
-			Rectangle rectangle9 = this.GetHeaderRectangle();
-			Rectangle dropDownRectangle5 = this.GetDropDownRectangle();
-			SizeF sizeF = c.MeasureString(this._Text, this.GetItemFont());
-			int left = rectangle8.Left + (int)((double)(rectangle9.Width - dropDownRectangle5.Width) - (double)sizeF.Width) / 2;
-			Rectangle rectangle10 = this.GetHeaderRectangle();
-			c.DrawString(this._Text, this.GetHeaderFont(), this.GetItemTextBrush(), (float)left, (float)(rectangle2.Top + (rectangle10.Height - 1) / 2 - (this.GetItemFont().Height - 1) / 2));
+			Rectangle headerRectangle = this.GetHeaderRectangle();
+			g.DrawRectangle(new Pen(this.GetLineColor()), headerRectangle);
+			SizeF sizeF = g.MeasureString(this._Text, this.GetItemFont());
+			int left = headerRectangle.Left + (int)((double)(headerRectangle.Width - this.GetDropDownRectangle().Width) - (double)sizeF.Width) / 2;
+			g.DrawString(this._Text, this.GetHeaderFont(), this.GetItemTextBrush(), (float)left, (float)(separatorRectangle.Top + (headerRectangle.Height - 1) / 2 - (this.GetItemFont().Height - 1) / 2));
 		}
 
 		private void PaintItem(int i, Graphics g)
 		{
 			ProcessListItem item;
 			BufferedGraphics graphics = null;
-			item = null;
-			string empty = null;
+			string text;
 			Rectangle itemRectangle = this.GetItemRectangle(i - this._Scrollbar.Value);
 			if (itemRectangle.Width <= 0 || itemRectangle.Height <= 0)
 			{
@@ -2022,33 +1806,33 @@ namespace CustomControls.ProcessList
 				}
 				SizeF sizeF = graphics.Graphics.MeasureString("...", this.GetItemFont());
 				int width1 = (int)sizeF.Width;
-				empty = "";
+				text = "";
 				if (width > width1)
 				{
-					empty = item.Text;
-					SizeF sizeF1 = graphics.Graphics.MeasureString(empty, this.GetItemFont());
+					text = item.Text;
+					SizeF sizeF1 = graphics.Graphics.MeasureString(text, this.GetItemFont());
 					int width2 = (int)sizeF1.Width;
 					if (width2 > width - width1)
 					{
-						empty = empty.Remove(empty.Length * (width - width1) / width2);
+						text = text.Remove(text.Length * (width - width1) / width2);
 						do
 						{
-							SizeF sizeF2 = graphics.Graphics.MeasureString(empty, this.GetItemFont());
+							SizeF sizeF2 = graphics.Graphics.MeasureString(text, this.GetItemFont());
 							if (sizeF2.Width <= (float)(width - width1 - 2))
 							{
 								break;
 							}
-							empty = empty.Remove(empty.Length - 1);
+							text = text.Remove(text.Length - 1);
 						}
 						while (true);
 					}
-					if (empty.Length < item.Text.Length)
+					if (text.Length < item.Text.Length)
 					{
-						empty = string.Concat(empty, "...");
+						text = string.Concat(text, "...");
 					}
 				}
 				itemRectangle = this.GetItemRectangle(i - this._Scrollbar.Value);
-				graphics.Graphics.DrawString(empty, this.GetItemFont(), this.GetItemTextBrush(), (float)(ProcessList.ItemImageButtonWidth + 3), (float)(itemRectangle.Y + (int)((float)(this.ItemHeight / 2 - (this.GetItemFont().Height / 2)) - 2f)));
+				graphics.Graphics.DrawString(text, this.GetItemFont(), this.GetItemTextBrush(), (float)(ProcessList.ItemImageButtonWidth + 3), (float)(itemRectangle.Y + (int)((float)(this.ItemHeight / 2 - (this.GetItemFont().Height / 2)) - 2f)));
 				itemRectangle = this.GetItemRectangle(i - this._Scrollbar.Value);
 				graphics.Graphics.DrawLine(new Pen(this.GetLineColor()), itemRectangle.X, itemRectangle.Y + itemRectangle.Height - 1, itemRectangle.X + itemRectangle.Width, itemRectangle.Y + itemRectangle.Height - 1);
 				graphics.Render();
@@ -2061,9 +1845,8 @@ namespace CustomControls.ProcessList
 
 		private void DrawItemProgress(Rectangle rect, Graphics g, int percent)
 		{
-			Brush brush;
 			Brush brush1 = null;
-			brush = null;
+			Brush brush = null;
 			if (percent > 100)
 			{
 				percent = 100;
@@ -2103,9 +1886,8 @@ namespace CustomControls.ProcessList
 
 		private void FillItem(Rectangle rect, Graphics g, Color colorTop1, Color colorBottom1, Color colorTop2, Color colorBottom2)
 		{
-			Brush brush;
 			Brush brush1 = null;
-			brush = null;
+			Brush brush = null;
 			if (rect.Width == 0 || rect.Height == 0)
 			{
 				return;
@@ -2129,24 +1911,20 @@ namespace CustomControls.ProcessList
 			}
 		}
 
-		private void PaintGripRectangle(Graphics c)
+		private void PaintGripRectangle(Graphics g)
 		{
-			Icon gripIcon = null;
 			Rectangle gripRectangle = this.GetGripRectangle();
-			c.FillRectangle(this.GetGripBrush(), gripRectangle);
+			g.FillRectangle(this.GetGripBrush(), gripRectangle);
 			if (this.GripIcon != null)
 			{
-				gripIcon = this.GripIcon;
-				Rectangle gripRectangle1 = this.GetGripRectangle();
-				Rectangle width = new Rectangle(this.Width / 2 - gripIcon.Width / 2, gripRectangle1.Top + (gripRectangle.Height / 2 - gripIcon.Height / 2), gripIcon.Width, gripIcon.Height);
-				Rectangle rectangle = width;
-				c.DrawIcon(gripIcon, rectangle);
+				Icon gripIcon = this.GripIcon;
+				g.DrawIcon(gripIcon, new Rectangle(this.Width / 2 - gripIcon.Width / 2, gripRectangle.Top + (gripRectangle.Height / 2 - gripIcon.Height / 2), gripIcon.Width, gripIcon.Height));
 				Color lineColor = this.GetLineColor();
-				c.DrawRectangle(new Pen(lineColor, 1f), gripRectangle);
+				g.DrawRectangle(new Pen(lineColor, 1f), gripRectangle);
 			}
 		}
 
-		private void PaintButtonSeparator(Rectangle rect, Graphics g, Color c, [MarshalAs(UnmanagedType.U1)] bool left)
+		private void PaintButtonSeparator(Rectangle rect, Graphics g, Color c, bool left)
 		{
 			g.FillRectangle(new SolidBrush(c), rect);
 			if (left)
@@ -2237,8 +2015,7 @@ namespace CustomControls.ProcessList
 			{
 				itemState = ItemState.RunningHover;
 			}
-			ItemState itemState1 = itemState;
-			return itemState1;
+			return itemState;
 		}
 
 		private Color GetItemColor(ProcessListItem item, int gradPos)
@@ -2552,7 +2329,6 @@ namespace CustomControls.ProcessList
 
 		private Color GetHeaderColor(ItemState state, int gradPos)
 		{
-			Color empty;
 			if (this.ColorScheme != ColorSchemes.Outlook2007)
 			{
 				if (this.ColorScheme != ColorSchemes.Modern)
@@ -2565,45 +2341,37 @@ namespace CustomControls.ProcessList
 							{
 								if (gradPos == 0)
 								{
-									empty = this._HeaderColorPassive1;
-									return empty;
+									return this._HeaderColorPassive1;
 								}
 								if (gradPos == 1)
 								{
-									empty = this._HeaderColorPassive2;
-									return empty;
+									return this._HeaderColorPassive2;
 								}
 								if (gradPos == 2)
 								{
-									empty = this._HeaderColorPassive3;
-									return empty;
+									return this._HeaderColorPassive3;
 								}
 								if (gradPos == 3)
 								{
-									empty = this._HeaderColorPassive4;
-									return empty;
+									return this._HeaderColorPassive4;
 								}
 							}
 						}
 						else if (gradPos == 0)
 						{
-							empty = this._HeaderColorHover1;
-							return empty;
+							return this._HeaderColorHover1;
 						}
 						else if (gradPos == 1)
 						{
-							empty = this._HeaderColorHover2;
-							return empty;
+							return this._HeaderColorHover2;
 						}
 						else if (gradPos == 2)
 						{
-							empty = this._HeaderColorHover3;
-							return empty;
+							return this._HeaderColorHover3;
 						}
 						else if (gradPos == 3)
 						{
-							empty = this._HeaderColorHover4;
-							return empty;
+							return this._HeaderColorHover4;
 						}
 					}
 				}
@@ -2613,45 +2381,37 @@ namespace CustomControls.ProcessList
 					{
 						if (gradPos == 0)
 						{
-							empty = Color.FromArgb(200, 200, 200);
-							return empty;
+							return Color.FromArgb(200, 200, 200);
 						}
 						if (gradPos == 1)
 						{
-							empty = Color.FromArgb(200, 200, 200);
-							return empty;
+							return Color.FromArgb(200, 200, 200);
 						}
 						if (gradPos == 2)
 						{
-							empty = Color.FromArgb(160, 160, 160);
-							return empty;
+							return Color.FromArgb(160, 160, 160);
 						}
 						if (gradPos == 3)
 						{
-							empty = Color.FromArgb(170, 170, 170);
-							return empty;
+							return Color.FromArgb(170, 170, 170);
 						}
 					}
 				}
 				else if (gradPos == 0)
 				{
-					empty = Color.FromArgb(215, 255, 200);
-					return empty;
+					return Color.FromArgb(215, 255, 200);
 				}
 				else if (gradPos == 1)
 				{
-					empty = Color.FromArgb(215, 255, 200);
-					return empty;
+					return Color.FromArgb(215, 255, 200);
 				}
 				else if (gradPos == 2)
 				{
-					empty = Color.FromArgb(175, 230, 120);
-					return empty;
+					return Color.FromArgb(175, 230, 120);
 				}
 				else if (gradPos == 3)
 				{
-					empty = Color.FromArgb(175, 230, 120);
-					return empty;
+					return Color.FromArgb(175, 230, 120);
 				}
 			}
 			else if (state != ItemState.Hovering)
@@ -2660,63 +2420,50 @@ namespace CustomControls.ProcessList
 				{
 					if (gradPos == 0)
 					{
-						empty = Color.FromArgb(227, 239, 255);
-						return empty;
+						return Color.FromArgb(227, 239, 255);
 					}
 					else if (gradPos == 1)
 					{
-						empty = Color.FromArgb(196, 221, 255);
-						return empty;
+						return Color.FromArgb(196, 221, 255);
 					}
 					else if (gradPos == 2)
 					{
-						empty = Color.FromArgb(173, 209, 255);
-						return empty;
+						return Color.FromArgb(173, 209, 255);
 					}
 					else if (gradPos == 3)
 					{
-						empty = Color.FromArgb(193, 219, 255);
-						return empty;
+						return Color.FromArgb(193, 219, 255);
 					}
 				}
 			}
 			else if (gradPos == 0)
 			{
-				empty = Color.FromArgb(255, 254, 228);
-				return empty;
+				return Color.FromArgb(255, 254, 228);
 			}
 			else if (gradPos == 1)
 			{
-				empty = Color.FromArgb(255, 232, 166);
-				return empty;
+				return Color.FromArgb(255, 232, 166);
 			}
 			else if (gradPos == 2)
 			{
-				empty = Color.FromArgb(255, 215, 103);
-				return empty;
+				return Color.FromArgb(255, 215, 103);
 			}
 			else if (gradPos == 3)
 			{
-				empty = Color.FromArgb(255, 230, 159);
-				return empty;
+				return Color.FromArgb(255, 230, 159);
 			}
-			empty = Color.Empty;
-			return empty;
+			return Color.Empty;
 		}
 
 		private Rectangle GetItemRectangle(int i)
 		{
-			Rectangle rectangle;
 			Rectangle headerRectangle = this.GetHeaderRectangle();
-			Rectangle rectangle1 = new Rectangle(1, headerRectangle.Height + i * this.ItemHeight + 1, this.Width - this._Scrollbar.Width - 1, this.ItemHeight);
-			rectangle = rectangle1;
-			return rectangle;
+			return new Rectangle(1, headerRectangle.Height + i * this.ItemHeight + 1, this.Width - this._Scrollbar.Width - 1, this.ItemHeight);
 		}
 
 		private Rectangle GetItemInfoImageRectangle(int i)
 		{
-			Rectangle rectangle;
-			rectangle = new Rectangle()
+			Rectangle rectangle = new Rectangle()
 			{
 				Width = ProcessList.ItemImageDimension,
 				Height = ProcessList.ItemImageDimension
@@ -2725,14 +2472,13 @@ namespace CustomControls.ProcessList
 			rectangle.X = itemRectangle.Width - ProcessList.ItemInfoOffset - ProcessList.ItemImageDimension;
 			Rectangle headerRectangle = this.GetHeaderRectangle();
 			rectangle.Y = i * this.ItemHeight + headerRectangle.Height + (int)Math.Floor((double)(this.ItemHeight / 2 - ProcessList.ItemImageDimension / 2));
-			Rectangle rectangle1 = rectangle;
-			return rectangle1;
+			return rectangle;
 		}
 
 		private ProcessListItem GetItem(int x, int y)
 		{
 			ProcessListItem processListItem;
-			int num;
+			int row;
 			Rectangle rectangle;
 			if (y < this.GetHeaderRectangle().Height)
 			{
@@ -2745,36 +2491,30 @@ namespace CustomControls.ProcessList
 			else
 			{
 				rectangle = this.GetHeaderRectangle();
-				num = (int)Math.Floor((double)((y - 1 - rectangle.Height) / this._ItemHeight));
-				processListItem = this.Items.Item(num + this._Scrollbar.Value);
+				row = (int)Math.Floor((double)((y - 1 - rectangle.Height) / this._ItemHeight));
+				processListItem = this.Items.Item(row + this._Scrollbar.Value);
 			}
 			return processListItem;
 		}
 
 		private Rectangle GetItemProgressRectangle(Rectangle rect)
 		{
-			Rectangle rectangle;
 			Rectangle rectangle1 = rect;
 			rectangle1.X = rectangle1.X + 3;
 			rectangle1.Y = rectangle1.Y + 3;
 			rectangle1.Height = rectangle1.Height - 7;
 			rectangle1.Width = rectangle1.Width - 6;
-			rectangle = rectangle1;
-			return rectangle;
+			return rectangle1;
 		}
 
 		private Rectangle GetHeaderRectangle()
 		{
-			Rectangle rectangle;
-			Rectangle rectangle1 = new Rectangle(0, 0, this.Width - 1, this._HeaderHeight);
-			rectangle = rectangle1;
-			return rectangle;
+			return new Rectangle(0, 0, this.Width - 1, this._HeaderHeight);
 		}
 
 		private int GetHeaderLeftMargin()
 		{
-			int num = 14;
-			return num;
+			return 14;
 		}
 
 		private Brush GetGripBrush()
@@ -2804,29 +2544,20 @@ namespace CustomControls.ProcessList
 
 		private Rectangle GetGripRectangle()
 		{
-			Rectangle rectangle;
-			Rectangle rectangle1;
 			if (!this.ShowGrip)
 			{
-				rectangle = new Rectangle(0, 0, this.Width - 1, 1);
-				rectangle1 = rectangle;
+				return new Rectangle(0, 0, this.Width - 1, 1);
 			}
 			else
 			{
-				rectangle = new Rectangle(0, this.Height - 8, this.Width - 1, 8);
-				rectangle1 = rectangle;
+				return new Rectangle(0, this.Height - 8, this.Width - 1, 8);
 			}
-			return rectangle1;
 		}
 
 		private Rectangle GetDropDownRectangle()
 		{
-			Rectangle rectangle;
-			Rectangle rectangle1;
 			Rectangle headerRectangle = this.GetHeaderRectangle();
-			rectangle1 = new Rectangle(this.Width - 21, 0, 20, headerRectangle.Height);
-			rectangle = rectangle1;
-			return rectangle;
+			return new Rectangle(this.Width - 21, 0, 20, headerRectangle.Height);
 		}
 
 		private void CreateContextMenu()
@@ -2887,7 +2618,7 @@ namespace CustomControls.ProcessList
 			this.raise_PauseAllClicked(sender, e);
 		}
 
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		protected override void Dispose(bool disposing)
 		{
 			if (!disposing)
 			{
