@@ -1,6 +1,6 @@
 namespace CustomControls.OutlookStyleMenu {
 	/// <summary>
-	/// An enum that represents the different visual states of <see cref="CustomControls.OutlookStyleMenu.MenuButton"/> controls.
+	/// An enum that represents the different visual states of <see cref="CustomControls.OutlookStyleMenu.OutlookStyleMenuButton"/> controls.
 	/// This enum is used internally.
 	/// </summary>
 	internal enum ButtonState {

@@ -16,15 +16,13 @@ namespace CustomControls.OutlookStyleMenu
 		
 		public OutlookStyleMenuButton GetByKey(int key)
 		{
-			IEnumerator x = null;
-			OutlookStyleMenuButton zz = null;
-			x = List.GetEnumerator();
-			while (x.MoveNext())
+			IEnumerator enumerator = List.GetEnumerator();
+			while (enumerator.MoveNext())
 			{
-				zz = (OutlookStyleMenuButton) x.Current;
-				if (zz.Key == key)
+				OutlookStyleMenuButton button = (OutlookStyleMenuButton) enumerator.Current;
+				if (button.Key == key)
 				{
-					return zz;
+					return button;
 				}
 			}
 			return null;
@@ -104,20 +102,15 @@ namespace CustomControls.OutlookStyleMenu
 		
 		public bool Move(int key, int index)
 		{
-			bool retVal = Move(GetByKey(key), index);
-			return retVal;
+			return Move(GetByKey(key), index);
 		}
 		
 		public void AddRange(OutlookStyleMenuButtonCollection items)
 		{
-			IEnumerator xx = null;
-			
-			OutlookStyleMenuButton temp = null;
-			xx = items.GetEnumerator();
-			while (xx.MoveNext())
+			IEnumerator enumerator = items.GetEnumerator();
+			while (enumerator.MoveNext())
 			{
-				temp = (OutlookStyleMenuButton) xx.Current;
-				Add(temp);
+				Add((OutlookStyleMenuButton) enumerator.Current);
 			}
 		}
 		
@@ -144,9 +137,7 @@ namespace CustomControls.OutlookStyleMenu
 		//Constraints: only OutlookStyleMenuButton items can be added. Throws an ArgumentException otherwise
 		protected override void OnValidate(object value)
 		{
-			OutlookStyleMenuButton tmp = null;
-			tmp = new OutlookStyleMenuButton();
-			if (! value.GetType().IsAssignableFrom(tmp.GetType()))
+			if (! value.GetType().IsAssignableFrom(typeof(OutlookStyleMenuButton)))
 			{
 				throw new System.ArgumentException("value must be of type OutlookStyleMenuButton.", "value");
 			}
@@ -155,18 +146,13 @@ namespace CustomControls.OutlookStyleMenu
 		public int CountVisible()
 		{
 			
-			IEnumerator xx = null;
-			
 			int toReturn = 0;
 			
-			OutlookStyleMenuButton temp = null;
-			
-			toReturn = 0;
-			xx = List.GetEnumerator();
-			while (xx.MoveNext())
+			IEnumerator enumerator = List.GetEnumerator();
+			while (enumerator.MoveNext())
 			{
-				temp = (OutlookStyleMenuButton) xx.Current;
-				if (temp.Visible)
+				OutlookStyleMenuButton button = (OutlookStyleMenuButton) enumerator.Current;
+				if (button.Visible)
 				{
 					toReturn = toReturn + 1;
 				}

@@ -1,7 +1,7 @@
 namespace CustomControls.ProcessList {
 	/// <summary>
 	/// Represents the different states of a process list item.
-	/// This enum is used internally by the class <see cref="CustomControls.ProcessList.ProcessListView"/>.
+	/// This enum is used internally by the class <see cref="CustomControls.ProcessList.ProcessList"/>.
 	/// </summary>
 	internal enum ItemState {
 		///<summary>The process list item is not hovered by the mouse and not running.</summary>

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.ComponentModel;
 
@@ -25,7 +24,7 @@ namespace CustomControls
 
 			private bool 	_highlighted;
 
-			public ProcessListItem(string text, int value, [MarshalAs(UnmanagedType.U1)] bool failed) {
+			public ProcessListItem(string text, int value, bool failed) {
 				owner 		= new ProcessList();
 				_Text 		= text; Value = value; _Progress = 0;
 				_Failed 	= failed;
@@ -59,8 +58,7 @@ namespace CustomControls
 			
 			public String Text {
 				get	{
-					string c = this._Text;
-					return c;
+					return this._Text;
 				}
 				set {
 					this._Text = value;
@@ -69,11 +67,11 @@ namespace CustomControls
 			}
 			
 			public Int32 Progress {
-				get {int c = (this == null) ? 0 : this._Progress;
-					return c;
+				get {
+					return this._Progress;
 				}
 				set {
-					if (this != null && this._Progress != value) 
+					if (this._Progress != value) 
 					{
 						this._Progress = value;
 						owner.UpdateItem(this);
@@ -82,9 +80,7 @@ namespace CustomControls
 			}
 
 			public bool Running {
-				[return: MarshalAs(UnmanagedType.U1)]
 				get 	{					return this._Running;				}
-				[param: MarshalAs(UnmanagedType.U1)]
 				set 	{
 					if(this._Running != value) {
 						this._Running = value;
@@ -96,9 +92,7 @@ namespace CustomControls
 			}
 
 			public bool Failed {
-				[return: MarshalAs(UnmanagedType.U1)]
 				get	{					return this._Failed;  		}
-				[param: MarshalAs(UnmanagedType.U1)]
 				set 	{ if(this._Failed != value) {
 						this._Failed = value;
 						owner.Invalidate();
@@ -107,9 +101,7 @@ namespace CustomControls
 			}
 			
 			public bool Highlighted {
-				[return: MarshalAs(UnmanagedType.U1)]
 				get		{					return _highlighted;			}
-				[param: MarshalAs(UnmanagedType.U1)]
 				set		{					_highlighted = value;
 							owner.Invalidate();					}
 			}
@@ -120,16 +112,15 @@ namespace CustomControls
 			#region methods
 
 			public override string ToString() {
-				string c = this._Text;
-				return c;
+				return this._Text;
 			}
 
 			#endregion
 
 		  #region IDisposable Members
 
-			protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool c) {
-				if (c) 	DisposeManaged();
+			protected virtual void Dispose(bool disposing) {
+				if (disposing) 	DisposeManaged();
 			}
 
 			public void Dispose() {

@@ -22,8 +22,8 @@ namespace CustomControls.ProcessList
 			{
 				if (((ProcessListItem) List[i]).Text.Equals(text))
 				{
-					int x = ((ProcessListItem) List[i]).Value;
-					if (x.Equals(value))
+					int itemValue = ((ProcessListItem) List[i]).Value;
+					if (itemValue.Equals(value))
 					{
 						return (ProcessListItem) List[i];
 					}
@@ -64,8 +64,8 @@ namespace CustomControls.ProcessList
 			int i = 0;
 			while (i < List.Count)
 			{
-				int ii = ((ProcessListItem) List[i]).Value;
-				if (ii.Equals(value))
+				int itemValue = ((ProcessListItem) List[i]).Value;
+				if (itemValue.Equals(value))
 				{
 					return (ProcessListItem) List[i];
 				}
@@ -87,13 +87,10 @@ namespace CustomControls.ProcessList
 		public void AddRange(ProcessListItemCollection items)
 		{
 			
-			IEnumerator x = null;
-			ProcessListItem xx = null;
-			x = items.GetEnumerator();
-			while (x.MoveNext())
+			IEnumerator enumerator = items.GetEnumerator();
+			while (enumerator.MoveNext())
 			{
-				xx = (ProcessListItem) x.Current;
-				Add(xx);
+				Add((ProcessListItem) enumerator.Current);
 			}
 			
 			//Force a redraw
@@ -144,23 +141,15 @@ namespace CustomControls.ProcessList
 		
 		public ProcessListItemCollection Failed()
 		{
-			IEnumerator ie = null;
+			ProcessListItemCollection toReturn = new ProcessListItemCollection(owner);
 			
-			ProcessListItem tmp = null;
-			ProcessListItemCollection toReturn = null;
-			
-			ie = null;
-			tmp = null;
-			
-			toReturn = new ProcessListItemCollection(owner);
-			
-			ie = List.GetEnumerator();
-			while (ie.MoveNext())
+			IEnumerator enumerator = List.GetEnumerator();
+			while (enumerator.MoveNext())
 			{
-				tmp = (ProcessListItem) ie.Current;
-				if (tmp.Failed)
+				ProcessListItem item = (ProcessListItem) enumerator.Current;
+				if (item.Failed)
 				{
-					toReturn.List.Add(tmp);
+					toReturn.List.Add(item);
 				}
 			}
 			
@@ -170,16 +159,13 @@ namespace CustomControls.ProcessList
 		public void ClearRunning()
 		{
 			
-			IEnumerator xx = null;
-			
-			ProcessListItem temp = null;
-			xx = List.GetEnumerator();
-			while (xx.MoveNext())
+			IEnumerator enumerator = List.GetEnumerator();
+			while (enumerator.MoveNext())
 			{
-				temp = (ProcessListItem) xx.Current;
-				if (temp.Running)
+				ProcessListItem item = (ProcessListItem) enumerator.Current;
+				if (item.Running)
 				{
-					temp.Running = false;
+					item.Running = false;
 				}
 			}
 			
@@ -196,9 +182,7 @@ namespace CustomControls.ProcessList
 		//Constraints: only ProcessListItem items can be added. Throws an ArgumentException otherwise
 		protected override void OnValidate(object value)
 		{
-			ProcessListItem tmp = null;
-			tmp = new ProcessListItem();
-			if (! value.GetType().IsAssignableFrom(tmp.GetType()))
+			if (! value.GetType().IsAssignableFrom(typeof(ProcessListItem)))
 			{
 				throw new System.ArgumentException("value must be of type ProcessListItem.", "value");
 			}
