@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing.Design;
-using System.Runtime.InteropServices;
 
 namespace CustomControls.SmartGraph {
   	internal class TickMark {
@@ -11,14 +10,14 @@ namespace CustomControls.SmartGraph {
 
 		#region constructors
 
-		public TickMark(int px_distance, string text, [MarshalAs(UnmanagedType.U1)] bool major) {
+		public TickMark(int px_distance, string text, bool major) {
 			pxDistance 	= px_distance; 
 			Text 		= text; 
 			Major 		= major;
 		}
 
 		public TickMark() {
-			int    px_distance 	= 0;
+			pxDistance 	= 0;
 			       Text 		= ""; 
 			// minor tick marks aren't used, yet.
 			Major		= true;

@@ -839,8 +839,7 @@ namespace CustomControls.SmartGraph {
                     rectHeight = (int)size.Height;
                 }
 
-                Rectangle tempRect = new Rectangle(x - 8, y + 10, rectWidth, rectHeight);
-                Rectangle rect = tempRect;
+                Rectangle rect = new Rectangle(x - 8, y + 10, rectWidth, rectHeight);
 
                 if (rect.Right > _graphRight) {
                     rect.X = rect.X + (_graphRight - rect.Right);
@@ -1105,16 +1104,16 @@ namespace CustomControls.SmartGraph {
             if (_graphDataCoordinates == null)
                 return;
 
-            int hitString = -1;
+            int currenthit = -1;
 
             // gets the item under the cursor
             for (int i = 0; i < _graphDataCoordinates.Length; i++) {
                 if (e.X >= this._graphDataCoordinates[i].X && e.X <= this._graphDataCoordinates[i].X + this._graphDataCoordinates[i].Width) {
                     if (this._graphDataCoordinates[i].Height > 0) {
                         if (e.Y >= this._graphDataCoordinates[i].Y && e.Y <= this._graphDataCoordinates[i].Y + this._graphDataCoordinates[i].Height)
-                            hitString = i;
+                            currenthit = i;
                     } else if (e.Y <= this._graphDataCoordinates[i].Y && e.Y >= this._graphDataCoordinates[i].Y + this._graphDataCoordinates[i].Height) {
-                        hitString = i;
+                        currenthit = i;
                     }
                 }
             }
@@ -1134,7 +1133,7 @@ namespace CustomControls.SmartGraph {
                 }
 
                 if (hit == true) {
-                    hitString = _lastHoveredItem;
+                    currenthit = _lastHoveredItem;
                 }
             }
 
@@ -1162,10 +1161,10 @@ namespace CustomControls.SmartGraph {
                 }
 
                 // fire an event when a bar or dot is clicked on 
-                if (hitString >= 0) {
+                if (currenthit >= 0) {
                     DataClickedEventHandler handler = DataClick;
                     if (handler != null) {
-                        handler(this, new DataEventArgs(hitString, _data[hitString]));
+                        handler(this, new DataEventArgs(currenthit, _data[currenthit]));
                     }
                 }
             } else if (e.Button == MouseButtons.Right && _dataPopupState == false) {
@@ -1830,9 +1829,9 @@ namespace CustomControls.SmartGraph {
                 base_color = _dataHighlightColor;
             }
 
-            int r = (int)((base_color.ToArgb() >> 16) & 0xff);
-            int g1 = (int)((base_color.ToArgb() >> 8) & 0xff);
-            int b = (int)((base_color.ToArgb() >> 0) & 0xff);
+            int r = (base_color.ToArgb() >> 16) & 0xff;
+            int g1 = (base_color.ToArgb() >> 8) & 0xff;
+            int b = (base_color.ToArgb() >> 0) & 0xff;
 
             Color start = Color.FromArgb(r + ((255 - r) / 4), g1 + ((255 - g1) / 4), b + ((255 - b) / 4));
 
