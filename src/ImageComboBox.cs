@@ -44,7 +44,7 @@ namespace CustomControls
 
 		public ImageComboBox() 
 		{
-			bool disposing = false;
+			bool constructed = false;
 			try
 			{	   
                 this.InitializeComponent();		
@@ -62,24 +62,22 @@ namespace CustomControls
 
              	this.GotFocus += new EventHandler(ImageComboBox_LostFocus);
 				this.LostFocus += new EventHandler(ImageComboBox_LostFocus);
-				disposing = true;
+				constructed = true;
 			}
 			finally
 			{
-				if(!disposing)
+				if(!constructed)
 					base.Dispose(true);
 			}
 		}
 	
 		private void draw_arrow(Graphics g, Rectangle rect)
 		{
-			Point[] points = null;
-		
 			Point start = new Point(rect.X + 3, rect.Y + rect.Height/2 - 1);
 			Point end = new Point(rect.X + rect.Width - 3, rect.Y + rect.Height/2 - 1);
 			Point up = new Point(rect.X + rect.Width/2, rect.Y + rect.Height/2 + 3);
 	
-			points = new Point[] {start, end, up };
+			Point[] points = new Point[] {start, end, up };
 			Color col = System.Drawing.SystemColors.ControlText;
 			g.FillPolygon(new SolidBrush(col), points);	
 		}
@@ -108,9 +106,7 @@ namespace CustomControls
 		 
 			Rectangle rect_clip = Rectangle.Inflate(e.ClipRectangle,1,1);
 			Bitmap backBuffer = new Bitmap(this.Width,this.Height);
-			Graphics g = null;
-
-			g = Graphics.FromImage(backBuffer);
+			Graphics g = Graphics.FromImage(backBuffer);
 
 			if(!Enabled)
 				_comboState = ComboBoxState.Disabled;

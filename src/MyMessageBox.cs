@@ -126,177 +126,161 @@ namespace CustomControls
 		}
 		public MyMessageBox(string message, string title, string check_text,MessageBoxButtons buttons)
 		{
-			bool disposing = false;
+			bool constructed = false;
 			try
 			{	   
 				InitializeComponent();
 				setup(message, title, check_text, buttons);
-				disposing = true;
+				constructed = true;
 			}
 			finally
 			{
-				if(!disposing)
+				if(!constructed)
 					base.Dispose(true);
 			}
 		}
 		public MyMessageBox(string message, string title, string check_text)
 		{
-			bool disposing = false;
+			bool constructed = false;
 			try
 			{	   
 				InitializeComponent();
 				setup(message, title, check_text, MessageBoxButtons.OK);
-				disposing = true;
+				constructed = true;
 			}
 			finally
 			{
-				if(!disposing)
+				if(!constructed)
 					base.Dispose(true);
 			}
 		}
 		public MyMessageBox(string message, string title, MessageBoxButtons buttons)
 		{
-			bool disposing = false;
+			bool constructed = false;
 			try
 			{	   
 				InitializeComponent();
 				setup(message, title, "", buttons);
-				disposing = true;
+				constructed = true;
 			}
 			finally
 			{
-				if(!disposing)
+				if(!constructed)
 					base.Dispose(true);
 			}
 		}
 		public MyMessageBox(string message, string title)
 		{
-			bool disposing = false;
+			bool constructed = false;
 			try
 			{	   
 				InitializeComponent();
 				setup(message, title, "", MessageBoxButtons.OK);
-				disposing = true;
+				constructed = true;
 			}
 			finally
 			{
-				if(!disposing)
+				if(!constructed)
 					base.Dispose(true);
 			}
 		}
 		public MyMessageBox(string message)
 		{
-			bool disposing = false;
+			bool constructed = false;
 			try
 			{	   
 				InitializeComponent();
 				setup(message, "", "", MessageBoxButtons.OK);
-				disposing = true;
+				constructed = true;
 			}
 			finally
 			{
-				if(!disposing)
+				if(!constructed)
 					base.Dispose(true);
 			}
 
 		}
 		public MyMessageBox()
 		{
-			bool disposing = false;
+			bool constructed = false;
 			try
 			{	   
 				InitializeComponent();
 				setup("", "", "", MessageBoxButtons.OK);
-				disposing = true;
+				constructed = true;
 			}
 			finally
 			{
-				if(!disposing)
+				if(!constructed)
 					base.Dispose(true);
 			}
 		}
 		public DialogResult Show(string message, string title, string check_text,MessageBoxButtons buttons)
 		{
-			MyMessageBox msg = null;
-			msg = new MyMessageBox(message, title, check_text, buttons);
+			MyMessageBox msg = new MyMessageBox(message, title, check_text, buttons);
 			DialogResult dr = msg.ShowDialog();
 			_checkState = msg.CheckState;
 			return dr;
 		}
 		public DialogResult Show(string message, string title, string check_text)
 		{
-			MyMessageBox msg = null;
-			msg = new MyMessageBox(message, title, check_text);
+			MyMessageBox msg = new MyMessageBox(message, title, check_text);
 			DialogResult dr = msg.ShowDialog();
 			_checkState = msg.CheckState;
 			return dr;
 		}
 		public DialogResult Show(string message, string title, MessageBoxButtons buttons)
 		{
-			MyMessageBox msg = null;
-			msg = new MyMessageBox(message, title, buttons);
+			MyMessageBox msg = new MyMessageBox(message, title, buttons);
 			DialogResult dr = msg.ShowDialog();
 			_checkState = msg.CheckState;
 			return dr;
 		}
 		public DialogResult Show(string message, string title)
 		{
-			MyMessageBox msg = null;
-			msg = new MyMessageBox(message, title);
+			MyMessageBox msg = new MyMessageBox(message, title);
 			DialogResult dr = msg.ShowDialog();
 			_checkState = msg.CheckState;		
 			return dr;
 		}
 		public DialogResult Show(string message)
 		{
-			MyMessageBox msg = null;
-			msg = new MyMessageBox(message);
+			MyMessageBox msg = new MyMessageBox(message);
 			DialogResult dr = msg.ShowDialog();
 			_checkState = msg.CheckState;
 			return dr;
 		}
 		public DialogResult Show()
 		{
-			MyMessageBox msg = null;
-			msg = new MyMessageBox(_message, _title, _checkText, MessageBoxButtons.OK);
+			MyMessageBox msg = new MyMessageBox(_message, _title, _checkText, MessageBoxButtons.OK);
 			DialogResult dr = msg.ShowDialog();
 			_checkState = msg.CheckState;
 			return dr;	
 		}
 		public static DialogResult ShowMessage(string message, string title, string check_text, MessageBoxButtons buttons)
 		{
-			MyMessageBox msg = null;
-			msg = new MyMessageBox(message, title, check_text, buttons);
-			DialogResult dr = msg.ShowDialog();
-			return dr;
+			MyMessageBox msg = new MyMessageBox(message, title, check_text, buttons);
+			return msg.ShowDialog();
 		}
 		public static DialogResult ShowMessage(string message, string title, string check_text)
 		{
-			MyMessageBox msg = null;
-			msg = new MyMessageBox(message, title, check_text);
-			DialogResult dr = msg.ShowDialog();
-			return dr;
+			MyMessageBox msg = new MyMessageBox(message, title, check_text);
+			return msg.ShowDialog();
 		}
 		public static DialogResult ShowMessage(string message, string title, MessageBoxButtons buttons)
 		{
-			MyMessageBox msg = null;
-			msg = new MyMessageBox(message, title, buttons);
-			DialogResult dr = msg.ShowDialog();
-			return dr;
+			MyMessageBox msg = new MyMessageBox(message, title, buttons);
+			return msg.ShowDialog();
 		}
 		public static DialogResult ShowMessage(string message, string title)
 		{
-			MyMessageBox msg = null;
-			msg = new MyMessageBox(message, title);
-			DialogResult dr = msg.ShowDialog();
-			return dr;
+			MyMessageBox msg = new MyMessageBox(message, title);
+			return msg.ShowDialog();
 		}
 		public static DialogResult ShowMessage(string message)
 		{
-			MyMessageBox msg = null;
-			msg = new MyMessageBox(message);
-			DialogResult dr = msg.ShowDialog();
-			return dr;
+			MyMessageBox msg = new MyMessageBox(message);
+			return msg.ShowDialog();
 		}
 		#region Windows Form Designer generated code
 
@@ -395,8 +379,7 @@ namespace CustomControls
 			// 
 			// Label_Message
 			// 
-			Color col = System.Drawing.SystemColors.ButtonHighlight;
-			Label_Message.BackColor = col;
+			Label_Message.BackColor = System.Drawing.SystemColors.ButtonHighlight;
 			Label_Message.Dock = System.Windows.Forms.DockStyle.Fill;
 			Label_Message.Location = new System.Drawing.Point(0, 0);
 			Label_Message.Name = "Label_Message";
