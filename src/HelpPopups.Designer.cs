@@ -454,12 +454,8 @@ namespace CustomControls
         /// <param name="e">arguments of what we are drawing to, should be Panel_Background.Graphics</param>
         private void Panel_Background_Paint(object sender, PaintEventArgs e)
         {
-            System.Drawing.Graphics g = null;
-            Bitmap doubleBuffer = null;
-
-            g = null;
-            doubleBuffer = new Bitmap(Panel_Background.Width, Panel_Background.Height);
-            g = System.Drawing.Graphics.FromImage(doubleBuffer);
+            Bitmap doubleBuffer = new Bitmap(Panel_Background.Width, Panel_Background.Height);
+            System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(doubleBuffer);
 
 
             // stop popup line position from falling off the main popup

@@ -578,11 +578,9 @@ namespace CustomControls
                 Point anim_size_center = new Point();
                 Point anim_dest_center = new Point();
 
-                Color c;
-
                 // find animation start position
                 anim_size_center.X = Left + Width / 2;
-                anim_size_center.Y = Top + Height / 1 / 2;
+                anim_size_center.Y = Top + Height / 2;
 
                 // find anmiation end position
                 _x_pos = Left;
@@ -615,8 +613,7 @@ namespace CustomControls
                 }
 
                 Panel_Background.Paint -= new PaintEventHandler(Panel_Background_Paint);
-                c = Color.HotPink;
-                Panel_Background.BackColor = c;
+                Panel_Background.BackColor = Color.HotPink;
                 Panel_Background.Refresh();
                 Panel_Main.BorderStyle = BorderStyle.FixedSingle;
 
