@@ -6,7 +6,6 @@ namespace CustomControls.OutlookStyleMenu
 	using System.Reflection;
 	using System.Windows.Forms;
 	using System.Xml.Serialization;
-	using CustomControls.OutlookStyleMenu;
 
 	/// <summary>
 	/// Summary description for OutlookStyleMenu.
@@ -279,7 +278,6 @@ namespace CustomControls.OutlookStyleMenu
 							this.Cursor = Cursors.Hand;
 							this.Invalidate();
 						} else {
-							bool Changed = false;
 							if (e.Y - _DraggingRectangleMouseOffset.Y < _DraggingButton.rectangle.Y - _ButtonHeight + 2) {
 								int DraggingButtonIndex = this.Buttons.IndexOf(_DraggingButton);
 								if (DraggingButtonIndex > 0) {
@@ -290,7 +288,6 @@ namespace CustomControls.OutlookStyleMenu
 									this.Buttons.Item(DraggingButtonIndex).rectangle = thisRectangle;
 									this.Buttons.Item(DraggingButtonIndex - 1).rectangle = nextRectangle;
 									this.Invalidate();
-									Changed = true;
 								}
 							}
 							else if (e.Y - _DraggingRectangleMouseOffset.Y > _DraggingButton.rectangle.Y + _ButtonHeight - 2) {
@@ -303,7 +300,6 @@ namespace CustomControls.OutlookStyleMenu
 									this.Buttons.Item(DraggingButtonIndex).rectangle = thisRectangle;
 									this.Buttons.Item(DraggingButtonIndex + 1).rectangle = nextRectangle;
 									this.Invalidate();
-									Changed = true;
 								}
 							}	
 		
