@@ -89,6 +89,50 @@ namespace CustomControls.Tests
 		}
 
 		[Fact]
+		public void RunningStaysWithTheLastStartedItemAndInsertedItemsJoinTheList()
+		{
+			ProcessListItem first = new ProcessListItem("First", 1);
+			ProcessListItem second = new ProcessListItem("Second", 2);
+			ProcessList.ProcessList list = List(first, second);
+			first.Running = true;
+			second.Running = true;
+			first.Running = false;
+			Assert.Same(second, list._RunningItem);
+
+			ProcessListItem inserted = new ProcessListItem("Inserted", 3);
+			list.Items.Insert(0, inserted);
+			inserted.Running = true;
+			Assert.Same(inserted, list._RunningItem);
+		}
+
+		[Fact]
+		public void HeaderSplitsItsGradientAtItsOwnHeightAndCentresItsBoldText()
+		{
+			ProcessList.ProcessList list = List();
+			list.ColorScheme = ColorSchemes.Custom;
+			list.HeaderColorPassive1 = list.HeaderColorPassive2 = Color.Red;
+			list.HeaderColorPassive3 = list.HeaderColorPassive4 = Color.Blue;
+			list.ForeColor = Color.Black;
+			list.HeaderText = "Downloads in the queue";
+			Bitmap bitmap = Ui.Render(list);
+
+			Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(3, list.HeaderHeight * 15 / 32 - 1).ToArgb());
+			Assert.Equal(Color.Blue.ToArgb(), bitmap.GetPixel(3, list.HeaderHeight * 15 / 32).ToArgb());
+			int left = list.Width, right = 0;
+			for (int x = 0; x < list.Width - 21; x++)
+				for (int y = 0; y < list.HeaderHeight; y++)
+				{
+					Color c = bitmap.GetPixel(x, y);
+					if (c.R < 80 && c.G < 80 && c.B < 80)
+					{
+						left = Math.Min(left, x);
+						right = Math.Max(right, x);
+					}
+				}
+			Assert.InRange(left - (list.Width - 21 - right), -3, 3);
+		}
+
+		[Fact]
 		public void CustomSchemeUsesForeColorAndRunningColours()
 		{
 			ProcessListItem running = new ProcessListItem("Running", 1);
@@ -186,6 +230,12 @@ namespace CustomControls.Tests
 			Assert.Equal(3, items.Count);
 
 			Assert.Throws<ArgumentException>(() => ((IList)items).Add("not an item"));
+
+			ProcessListItem replacement = new ProcessListItem("Replacement", 4);
+			list.Items = List(replacement).Items;
+			Assert.Same(replacement, Assert.Single(list.Items));
+			list.Items = list.Items;
+			Assert.Same(replacement, Assert.Single(list.Items));
 		}
 	}
 }

@@ -58,6 +58,10 @@ namespace CustomControls.ProcessList
 
 		private Font _ItemFont;
 
+		private static Font DefaultHeaderFont = new Font("Tahoma", 8.5f, FontStyle.Bold, GraphicsUnit.Point, 0);
+
+		private static Font DefaultItemFont = new Font("Tahoma", 8f, FontStyle.Regular, GraphicsUnit.Point, 0);
+
 		private Icon _GripIcon;
 
 		private Icon _DropDownIcon;
@@ -190,6 +194,11 @@ namespace CustomControls.ProcessList
 			}
 			set
 			{
+				if (value == this._Items)
+				{
+					return;
+				}
+				this._Items.Clear();
 				int i = 0;
 				while (i < value.Count)
 				{
@@ -1665,15 +1674,17 @@ namespace CustomControls.ProcessList
 				this.PaintItem(i + this._Scrollbar.Value, graphics);
 				i++;
 			}
-			graphics.DrawLine(new Pen(this.GetLineColor()), 0, 0, 0, this.Height);
-			graphics.DrawLine(new Pen(this.GetLineColor()), this.Width - 1, 0, this.Width - 1, this.Height);
+			Pen pen = new Pen(this.GetLineColor());
+			graphics.DrawLine(pen, 0, 0, 0, this.Height);
+			graphics.DrawLine(pen, this.Width - 1, 0, this.Width - 1, this.Height);
 			if (this.ShowGrip)
 			{
 				this.PaintGripRectangle(graphics);
 			}
 			this.PaintHeader(graphics);
-			graphics.DrawLine(new Pen(this.GetLineColor()), 0, this.Height - 1, this.Width - 1, this.Height - 1);
+			graphics.DrawLine(pen, 0, this.Height - 1, this.Width - 1, this.Height - 1);
 			e.Graphics.DrawImage(bitmap, 0, 0);
+			pen.Dispose();
 			if (bitmap != null)
 			{
 				bitmap.Dispose();
@@ -1692,7 +1703,9 @@ namespace CustomControls.ProcessList
 
 		public void UpdateItem(ProcessListItem item)
 		{
-			this.PaintItem(this.Items.IndexOf(item), base.CreateGraphics());
+			Graphics graphics = base.CreateGraphics();
+			this.PaintItem(this.Items.IndexOf(item), graphics);
+			graphics.Dispose();
 		}
 
 		private void PaintHeader(Graphics g)
@@ -1725,10 +1738,17 @@ namespace CustomControls.ProcessList
 				this.PaintButtonSeparator(separatorRectangle, g, this.GetHeaderColor(ItemState.Hovering, 0), true);
 			}
 			Rectangle headerRectangle = this.GetHeaderRectangle();
-			g.DrawRectangle(new Pen(this.GetLineColor()), headerRectangle);
-			SizeF sizeF = g.MeasureString(this._Text, this.GetItemFont());
+			Pen pen = new Pen(this.GetLineColor());
+			g.DrawRectangle(pen, headerRectangle);
+			pen.Dispose();
+			SizeF sizeF = g.MeasureString(this._Text, this.GetHeaderFont());
 			int left = headerRectangle.Left + (int)((double)(headerRectangle.Width - this.GetDropDownRectangle().Width) - (double)sizeF.Width) / 2;
-			g.DrawString(this._Text, this.GetHeaderFont(), this.GetItemTextBrush(), (float)left, (float)(separatorRectangle.Top + (headerRectangle.Height - 1) / 2 - (this.GetItemFont().Height - 1) / 2));
+			Brush brush = this.GetItemTextBrush();
+			g.DrawString(this._Text, this.GetHeaderFont(), brush, (float)left, (float)(separatorRectangle.Top + (headerRectangle.Height - 1) / 2 - (this.GetHeaderFont().Height - 1) / 2));
+			if (brush != Brushes.Black)
+			{
+				brush.Dispose();
+			}
 		}
 
 		private void PaintItem(int i, Graphics g)
@@ -1832,14 +1852,21 @@ namespace CustomControls.ProcessList
 					}
 				}
 				itemRectangle = this.GetItemRectangle(i - this._Scrollbar.Value);
-				graphics.Graphics.DrawString(text, this.GetItemFont(), this.GetItemTextBrush(), (float)(ProcessList.ItemImageButtonWidth + 3), (float)(itemRectangle.Y + (int)((float)(this.ItemHeight / 2 - (this.GetItemFont().Height / 2)) - 2f)));
-				itemRectangle = this.GetItemRectangle(i - this._Scrollbar.Value);
-				graphics.Graphics.DrawLine(new Pen(this.GetLineColor()), itemRectangle.X, itemRectangle.Y + itemRectangle.Height - 1, itemRectangle.X + itemRectangle.Width, itemRectangle.Y + itemRectangle.Height - 1);
-				graphics.Render();
-				if (graphics != null)
+				Brush brush = this.GetItemTextBrush();
+				graphics.Graphics.DrawString(text, this.GetItemFont(), brush, (float)(ProcessList.ItemImageButtonWidth + 3), (float)(itemRectangle.Y + (int)((float)(this.ItemHeight / 2 - (this.GetItemFont().Height / 2)) - 2f)));
+				if (brush != Brushes.Black)
 				{
-					graphics.Dispose();
+					brush.Dispose();
 				}
+				itemRectangle = this.GetItemRectangle(i - this._Scrollbar.Value);
+				Pen pen = new Pen(this.GetLineColor());
+				graphics.Graphics.DrawLine(pen, itemRectangle.X, itemRectangle.Y + itemRectangle.Height - 1, itemRectangle.X + itemRectangle.Width, itemRectangle.Y + itemRectangle.Height - 1);
+				pen.Dispose();
+				graphics.Render();
+			}
+			if (graphics != null)
+			{
+				graphics.Dispose();
 			}
 		}
 
@@ -1894,12 +1921,12 @@ namespace CustomControls.ProcessList
 			}
 			brush1 = new LinearGradientBrush(rect, colorTop1, colorBottom1, LinearGradientMode.Vertical);
 			Rectangle rectangle = rect;
-			rectangle.Height = this.ItemHeight * 15 / 32;
+			rectangle.Height = rect.Height * 15 / 32;
 			g.FillRectangle(brush1, rectangle);
 			brush = new LinearGradientBrush(rect, colorTop2, colorBottom2, LinearGradientMode.Vertical);
 			Rectangle rectangle1 = rect;
-			rectangle1.Y = rectangle1.Y + this.ItemHeight * 15 / 32;
-			rectangle1.Height = rectangle1.Height - this.ItemHeight * 15 / 32;
+			rectangle1.Y = rectangle1.Y + rect.Height * 15 / 32;
+			rectangle1.Height = rectangle1.Height - rect.Height * 15 / 32;
 			g.FillRectangle(brush, rectangle1);
 			if (brush1 != null)
 			{
@@ -1914,27 +1941,37 @@ namespace CustomControls.ProcessList
 		private void PaintGripRectangle(Graphics g)
 		{
 			Rectangle gripRectangle = this.GetGripRectangle();
-			g.FillRectangle(this.GetGripBrush(), gripRectangle);
+			Brush brush = this.GetGripBrush();
+			g.FillRectangle(brush, gripRectangle);
+			brush.Dispose();
 			if (this.GripIcon != null)
 			{
 				Icon gripIcon = this.GripIcon;
 				g.DrawIcon(gripIcon, new Rectangle(this.Width / 2 - gripIcon.Width / 2, gripRectangle.Top + (gripRectangle.Height / 2 - gripIcon.Height / 2), gripIcon.Width, gripIcon.Height));
 				Color lineColor = this.GetLineColor();
-				g.DrawRectangle(new Pen(lineColor, 1f), gripRectangle);
+				Pen pen = new Pen(lineColor, 1f);
+				g.DrawRectangle(pen, gripRectangle);
+				pen.Dispose();
 			}
 		}
 
 		private void PaintButtonSeparator(Rectangle rect, Graphics g, Color c, bool left)
 		{
-			g.FillRectangle(new SolidBrush(c), rect);
+			SolidBrush brush = new SolidBrush(c);
+			g.FillRectangle(brush, rect);
+			brush.Dispose();
 			if (left)
 			{
 				Color color = this.GetLineColor();
-				g.DrawLine(new Pen(color), rect.X, rect.Y + 1, rect.X, rect.Y + rect.Height - 1);
+				Pen pen = new Pen(color);
+				g.DrawLine(pen, rect.X, rect.Y + 1, rect.X, rect.Y + rect.Height - 1);
+				pen.Dispose();
 				return;
 			}
 			Color color1 = this.GetLineColor();
-			g.DrawLine(new Pen(color1), rect.X + rect.Width - 1, rect.Y + 1, rect.X + rect.Width - 1, rect.Y + rect.Height - 1);
+			Pen pen1 = new Pen(color1);
+			g.DrawLine(pen1, rect.X + rect.Width - 1, rect.Y + 1, rect.X + rect.Width - 1, rect.Y + rect.Height - 1);
+			pen1.Dispose();
 		}
 
 		private Color GetLineColor()
@@ -1970,7 +2007,7 @@ namespace CustomControls.ProcessList
 			Font font;
 			if (this.ColorScheme != ColorSchemes.Custom || this._HeaderFont == null)
 			{
-				font = new Font("Tahoma", 8.5f, FontStyle.Bold, GraphicsUnit.Point, 0);
+				font = ProcessList.DefaultHeaderFont;
 			}
 			else
 			{
@@ -1984,7 +2021,7 @@ namespace CustomControls.ProcessList
 			Font font;
 			if (this.ColorScheme != ColorSchemes.Custom || this._ItemFont == null)
 			{
-				font = new Font("Tahoma", 8f, FontStyle.Regular, GraphicsUnit.Point, 0);
+				font = ProcessList.DefaultItemFont;
 			}
 			else
 			{
@@ -2565,6 +2602,10 @@ namespace CustomControls.ProcessList
 			IEnumerator enumerator = null;
 			IDisposable disposable;
 			ToolStripItem current = null;
+			if (this.oContextMenuStrip != null)
+			{
+				this.oContextMenuStrip.Dispose();
+			}
 			this.oContextMenuStrip = new ContextMenuStrip();
 			this.oContextMenuStrip.Width = 100;
 			if (this.RemoveImage != null)

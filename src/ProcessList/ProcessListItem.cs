@@ -85,7 +85,7 @@ namespace CustomControls
 					if(this._Running != value) {
 						this._Running = value;
 						if(this._Running) owner._RunningItem = this;
-						else		  owner._RunningItem = null;
+						else if (owner._RunningItem == this) owner._RunningItem = null;
 						owner.Invalidate();
 					}
 				}

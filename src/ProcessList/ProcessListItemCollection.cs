@@ -104,6 +104,7 @@ namespace CustomControls.ProcessList
 		
 		public void Insert(int index, ProcessListItem item)
 		{
+			item.owner = owner;
 			List.Insert(index, item);
 			//Force a redraw
 			owner.Invalidate();
