@@ -86,6 +86,19 @@ namespace CustomControls.Tests
 		}
 
 		[Fact]
+		public void DisposingAButtonReleasesOnlyTheImageItMadeFromAnIcon()
+		{
+			OutlookStyleMenuButton fromIcon = new OutlookStyleMenuButton("Icon", SystemIcons.Application);
+			Bitmap given = new Bitmap(16, 16);
+			OutlookStyleMenuButton fromImage = new OutlookStyleMenuButton("Image", given);
+			Image made = fromIcon.Image;
+			fromIcon.Dispose();
+			fromImage.Dispose();
+			Assert.Throws<ArgumentException>(() => made.Width);
+			Assert.Equal(16, given.Width);
+		}
+
+		[Fact]
 		public void GripGrowsAndShrinksTheMenuByWholeButtons()
 		{
 			OutlookStyleMenu.OutlookStyleMenu menu = Menu(4, 200);
@@ -109,6 +122,8 @@ namespace CustomControls.Tests
 			Assert.True(menu.Buttons.Item(1).isLarge);
 			Assert.False(menu.Buttons.Item(2).isLarge);
 			ContextMenuStrip strip = DropDown(menu);
+			int changed = 0;
+			menu.ButtonChanged += delegate { changed++; };
 			try
 			{
 				Assert.True(strip.Items[0].Enabled);
@@ -127,11 +142,31 @@ namespace CustomControls.Tests
 
 				strip.Items[6].PerformClick();
 				Assert.Same(menu.Buttons.Item(4), menu.SelectedButton);
+				Assert.Equal(1, changed);
 			}
 			finally
 			{
 				strip.Close();
 			}
+		}
+
+		[Fact]
+		public void HoveringASmallButtonAgainAfterALargeOneShowsItsToolTip()
+		{
+			OutlookStyleMenu.OutlookStyleMenu menu = Menu(4, 200);
+			ShowLarge(menu, 2);
+			ToolTip tip = (ToolTip)typeof(OutlookStyleMenu.OutlookStyleMenu)
+				.GetField("oToolTip", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(menu);
+			Point small = Centre(menu.Buttons.Item(2));
+			Point large = Centre(menu.Buttons.Item(0));
+
+			Ui.Raise(menu, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, small.X, small.Y, 0));
+			Assert.True(tip.Active);
+			Ui.Raise(menu, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, large.X, large.Y, 0));
+			Assert.False(tip.Active);
+			Ui.Raise(menu, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, small.X, small.Y, 0));
+			Assert.True(tip.Active);
+			Assert.Equal("Button 2", tip.GetToolTip(menu));
 		}
 
 		[Fact]

@@ -362,6 +362,7 @@ namespace CustomControls.OutlookStyleMenu
 						else
 						{
 							oToolTip.Active = false;
+							oToolTip.Tag = null;
 						}
 					}
 					else {
@@ -471,7 +472,9 @@ namespace CustomControls.OutlookStyleMenu
 			PaintDropDownRectangle(graphics);
 
 			Color LineColor = GetLineColor();
-			graphics.DrawLine(new Pen(LineColor), 0, this.Height - 1, this.Width - 1, this.Height - 1);
+			Pen pen = new Pen(LineColor);
+			graphics.DrawLine(pen, 0, this.Height - 1, this.Width - 1, this.Height - 1);
+			pen.Dispose();
 
 			e.Graphics.DrawImage(image, 0, 0);
 			graphics.Dispose();
@@ -500,11 +503,15 @@ namespace CustomControls.OutlookStyleMenu
 
 			if (abutton.isLarge && paintText)
 			{
+				Brush TextBrush = this.GetButtonTextBrush(abutton.Equals(this.SelectedButton));
 				agraphics.DrawString(abutton.Text, 
 					this.GetButtonFont(), 
-					this.GetButtonTextBrush(abutton.Equals(this.SelectedButton)), 
+					TextBrush, 
 					this._ButtonImageSize + 18, 
 					abutton.rectangle.Y + (abutton.rectangle.Height - this.GetButtonFont().Height) / 2 + 1);
+				if (TextBrush != Brushes.Black) {
+					TextBrush.Dispose();
+				}
 			}
 
 			if (abutton.Image != null) {
@@ -580,22 +587,36 @@ namespace CustomControls.OutlookStyleMenu
 				agraphics.FillRectangle(gradBrush, arectangle);
 			}
 
+			if (gradBrush != null) {
+				gradBrush.Dispose();
+			}
+			if (gradBrushtop != null) {
+				gradBrushtop.Dispose();
+			}
+			if (gradBrushbottom != null) {
+				gradBrushbottom.Dispose();
+			}
+
+			Pen pen = new Pen(GetLineColor());
 			if (drawhorizontal) {
-				agraphics.DrawLine(new Pen(GetLineColor()), arectangle.X, arectangle.Y, arectangle.Width + arectangle.X, arectangle.Y);
+				agraphics.DrawLine(pen, arectangle.X, arectangle.Y, arectangle.Width + arectangle.X, arectangle.Y);
 			}
 			if (drawhorizontal) {
-				agraphics.DrawLine(new Pen(GetLineColor()), arectangle.X, arectangle.Y + arectangle.Height, arectangle.Width + arectangle.X, arectangle.Y + arectangle.Height);
+				agraphics.DrawLine(pen, arectangle.X, arectangle.Y + arectangle.Height, arectangle.Width + arectangle.X, arectangle.Y + arectangle.Height);
 			}
 			if (drawleft) {
-				agraphics.DrawLine(new Pen(GetLineColor()), arectangle.X, arectangle.Y, arectangle.X, arectangle.Y + arectangle.Height);
+				agraphics.DrawLine(pen, arectangle.X, arectangle.Y, arectangle.X, arectangle.Y + arectangle.Height);
 			}
 			if (drawright) {
-				agraphics.DrawLine(new Pen(GetLineColor()), arectangle.X + arectangle.Width - 1, arectangle.Y, arectangle.X + arectangle.Width - 1, arectangle.Y + arectangle.Height);
+				agraphics.DrawLine(pen, arectangle.X + arectangle.Width - 1, arectangle.Y, arectangle.X + arectangle.Width - 1, arectangle.Y + arectangle.Height);
 			}
+			pen.Dispose();
 		}
 
 		private void PaintGripRectangle(Graphics agraphics) {
-			agraphics.FillRectangle(GetGripBrush(), GetGripRectangle());
+			Brush GripBrush = GetGripBrush();
+			agraphics.FillRectangle(GripBrush, GetGripRectangle());
+			GripBrush.Dispose();
 
 			Icon GripIcon = this.GripIcon;
 
@@ -604,10 +625,12 @@ namespace CustomControls.OutlookStyleMenu
 
 			Pen pen = new Pen(GetGripTopColor(), 1);
 			agraphics.DrawLine(pen, 0, 0, this.GetGripRectangle().Width - 1, 0);
+			pen.Dispose();
 
 			pen = new Pen(GetLineColor(), 1);
 			agraphics.DrawLine(pen, 0, 0, 0, this.GetGripRectangle().Height);  
 			agraphics.DrawLine(pen, this.GetGripRectangle().Width - 1, 0, this.GetGripRectangle().Width - 1, this.GetGripRectangle().Height);
+			pen.Dispose();
 		}
 
 		private void PaintDropDownRectangle(Graphics graphics) {
@@ -670,14 +693,17 @@ namespace CustomControls.OutlookStyleMenu
 			}
 		}
 
+		private static Font ButtonFont = new Font("Tahoma", 8.25f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+		private static Font ModernButtonFont = new Font("Tahoma", 8.5f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+
 		private Font GetButtonFont() {
 
 			if (this.ColorScheme == ColorSchemes.Classic) {
-				return new Font("Tahoma", 8.25f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+				return ButtonFont;
 			} else if (this.ColorScheme == ColorSchemes.Outlook2007) {
-				return new Font("Tahoma", 8.25f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+				return ButtonFont;
 			} else if (this.ColorScheme == ColorSchemes.Modern) {
-				return new Font("Tahoma", 8.5f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+				return ModernButtonFont;
 			} else if (this.ColorScheme == ColorSchemes.Custom) {
 				return this.Font;
 			} else {
@@ -922,6 +948,9 @@ namespace CustomControls.OutlookStyleMenu
 		#region Menu Functions
 
 		private void CreateContextMenu() {
+			if (oContextMenuStrip != null) {
+				oContextMenuStrip.Dispose();
+			}
 			oContextMenuStrip = new ContextMenuStrip();
 			oContextMenuStrip.Width = 150;
 			oContextMenuStrip.Items.Add("Show &More Buttons", this.UpImage, new EventHandler(ShowMoreButtons));
@@ -1021,6 +1050,11 @@ namespace CustomControls.OutlookStyleMenu
 			SelectedButton = button;
 			if (ButtonClicked != null) {
 				ButtonClicked(this, new EventArgs());
+			}
+			if (_PreviousButton != _SelectedButton) {
+				if (ButtonChanged != null) {
+					ButtonChanged(this, new EventArgs());
+				}
 			}
 		}
 

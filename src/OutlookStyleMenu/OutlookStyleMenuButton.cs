@@ -16,6 +16,7 @@ namespace CustomControls.OutlookStyleMenu
 		private string _Text;
 		private bool _Visible = true;
 		private bool _Selected;
+		private bool _ImageFromIcon;
 		
 		private bool disposedValue = false;
 		public OutlookStyleMenuButton(string text, Image image, int key)
@@ -29,6 +30,7 @@ namespace CustomControls.OutlookStyleMenu
 		{
 			Text = text;
 			Image = icon.ToBitmap();
+			_ImageFromIcon = true;
 			Key = 0;
 		}
 		
@@ -52,6 +54,10 @@ namespace CustomControls.OutlookStyleMenu
 			
 			if (!this.disposedValue)
 			{
+				if (_ImageFromIcon)
+				{
+					_Image.Dispose();
+				}
 				GC.SuppressFinalize(this);
 			}
 			this.disposedValue = true;
@@ -112,6 +118,7 @@ namespace CustomControls.OutlookStyleMenu
 			set
 			{
 				_Image = value.ToBitmap();
+				_ImageFromIcon = true;
 			}
 		}
 		
@@ -131,6 +138,7 @@ namespace CustomControls.OutlookStyleMenu
 			set
 			{
 				_Image = value;
+				_ImageFromIcon = false;
 			}
 		}
 		#endregion
