@@ -79,7 +79,9 @@ namespace CustomControls
 	
 			Point[] points = new Point[] {start, end, up };
 			Color col = System.Drawing.SystemColors.ControlText;
-			g.FillPolygon(new SolidBrush(col), points);	
+			SolidBrush brush = new SolidBrush(col);
+			g.FillPolygon(brush, points);	
+			brush.Dispose();
 		}
 		private void draw_item(Graphics g, Rectangle rect, int index)
 		{
@@ -94,7 +96,9 @@ namespace CustomControls
 				g.DrawImage(image, rect.X, rect.Y + (rect.Height - image.Height)/2, image.Width, image.Height);
 			}
 			Point text_pos = new Point(rect.X + Images.ImageSize.Width + 2, rect.Y + (rect.Height - Font.Height)/2);
-			g.DrawString(item.ToString(), Font, new SolidBrush(ForeColor), text_pos);
+			SolidBrush brush = new SolidBrush(ForeColor);
+			g.DrawString(item.ToString(), Font, brush, text_pos);
+			brush.Dispose();
 		}
 		protected void ImageComboBox_LostFocus(object sender, EventArgs e)
 		{
@@ -154,9 +158,13 @@ namespace CustomControls
 				int y = e.ClipRectangle.Top;
 				int w = e.ClipRectangle.Width;
 				int h = e.ClipRectangle.Height;
-				g.DrawRectangle(new Pen(System.Drawing.SystemBrushes.ControlDark), x, y, w, h);
+				Pen pen = new Pen(System.Drawing.SystemBrushes.ControlDark);
+				g.DrawRectangle(pen, x, y, w, h);
+				pen.Dispose();
 				Color col = System.Drawing.Color.White;
-				g.FillRectangle(new SolidBrush(col), x+1, y+1, w-1, h-1);
+				SolidBrush brush = new SolidBrush(col);
+				g.FillRectangle(brush, x+1, y+1, w-1, h-1);
+				brush.Dispose();
 			}
 			Rectangle rect = new Rectangle(2,2,this.Width-SystemInformation.VerticalScrollBarWidth-2,this.Height-4);
 			rect_clip = rect;
