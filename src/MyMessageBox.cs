@@ -61,6 +61,7 @@ namespace CustomControls
 
 			this.Width = width;
 			this.Height = height;
+			g.Dispose();
 		}	
 		private void set_buttons()
 		{
@@ -220,6 +221,7 @@ namespace CustomControls
 			MyMessageBox msg = new MyMessageBox(message, title, check_text, buttons);
 			DialogResult dr = msg.ShowDialog();
 			_checkState = msg.CheckState;
+			msg.Dispose();
 			return dr;
 		}
 		public DialogResult Show(string message, string title, string check_text)
@@ -227,6 +229,7 @@ namespace CustomControls
 			MyMessageBox msg = new MyMessageBox(message, title, check_text);
 			DialogResult dr = msg.ShowDialog();
 			_checkState = msg.CheckState;
+			msg.Dispose();
 			return dr;
 		}
 		public DialogResult Show(string message, string title, MessageBoxButtons buttons)
@@ -234,6 +237,7 @@ namespace CustomControls
 			MyMessageBox msg = new MyMessageBox(message, title, buttons);
 			DialogResult dr = msg.ShowDialog();
 			_checkState = msg.CheckState;
+			msg.Dispose();
 			return dr;
 		}
 		public DialogResult Show(string message, string title)
@@ -241,6 +245,7 @@ namespace CustomControls
 			MyMessageBox msg = new MyMessageBox(message, title);
 			DialogResult dr = msg.ShowDialog();
 			_checkState = msg.CheckState;		
+			msg.Dispose();
 			return dr;
 		}
 		public DialogResult Show(string message)
@@ -248,6 +253,7 @@ namespace CustomControls
 			MyMessageBox msg = new MyMessageBox(message);
 			DialogResult dr = msg.ShowDialog();
 			_checkState = msg.CheckState;
+			msg.Dispose();
 			return dr;
 		}
 		public DialogResult Show()
@@ -255,32 +261,43 @@ namespace CustomControls
 			MyMessageBox msg = new MyMessageBox(_message, _title, _checkText, MessageBoxButtons.OK);
 			DialogResult dr = msg.ShowDialog();
 			_checkState = msg.CheckState;
+			msg.Dispose();
 			return dr;	
 		}
 		public static DialogResult ShowMessage(string message, string title, string check_text, MessageBoxButtons buttons)
 		{
 			MyMessageBox msg = new MyMessageBox(message, title, check_text, buttons);
-			return msg.ShowDialog();
+			DialogResult dr = msg.ShowDialog();
+			msg.Dispose();
+			return dr;
 		}
 		public static DialogResult ShowMessage(string message, string title, string check_text)
 		{
 			MyMessageBox msg = new MyMessageBox(message, title, check_text);
-			return msg.ShowDialog();
+			DialogResult dr = msg.ShowDialog();
+			msg.Dispose();
+			return dr;
 		}
 		public static DialogResult ShowMessage(string message, string title, MessageBoxButtons buttons)
 		{
 			MyMessageBox msg = new MyMessageBox(message, title, buttons);
-			return msg.ShowDialog();
+			DialogResult dr = msg.ShowDialog();
+			msg.Dispose();
+			return dr;
 		}
 		public static DialogResult ShowMessage(string message, string title)
 		{
 			MyMessageBox msg = new MyMessageBox(message, title);
-			return msg.ShowDialog();
+			DialogResult dr = msg.ShowDialog();
+			msg.Dispose();
+			return dr;
 		}
 		public static DialogResult ShowMessage(string message)
 		{
 			MyMessageBox msg = new MyMessageBox(message);
-			return msg.ShowDialog();
+			DialogResult dr = msg.ShowDialog();
+			msg.Dispose();
+			return dr;
 		}
 		#region Windows Form Designer generated code
 

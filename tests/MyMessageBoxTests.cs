@@ -6,9 +6,10 @@ namespace CustomControls.Tests
 {
 	public class MyMessageBoxTests
 	{
-		// Presses a button of the message box once it is on screen, as a user would.
+		// Presses a button of the message box once it is on screen, as a user would, and checks that the box is released after.
 		static DialogResult Answer(Func<DialogResult> show, string button, bool check)
 		{
+			Form shown = null;
 			Timer timer = new Timer();
 			timer.Interval = 50;
 			timer.Tick += delegate
@@ -18,6 +19,7 @@ namespace CustomControls.Tests
 					if (form is MyMessageBox && form.Visible)
 					{
 						timer.Stop();
+						shown = form;
 						if (check)
 							((CheckBox)form.Controls.Find("CheckBox_1", true)[0]).Checked = true;
 						((Button)form.Controls.Find(button, true)[0]).PerformClick();
@@ -28,6 +30,7 @@ namespace CustomControls.Tests
 			timer.Start();
 			DialogResult result = show();
 			timer.Dispose();
+			Assert.True(shown.IsDisposed);
 			return result;
 		}
 
