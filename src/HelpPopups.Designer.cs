@@ -54,6 +54,8 @@ namespace CustomControls
             {
                 if (components != null)
                     components.Dispose();
+                if (timer != null)
+                    timer.Dispose();
             }
             base.Dispose(disposing);
         }
@@ -169,6 +171,7 @@ namespace CustomControls
             this.Button_Prev.TabIndex = 7;
             this.Button_Prev.Text = "<";
             this.Button_Prev.UseVisualStyleBackColor = true;
+            this.Button_Prev.MouseLeave += new System.EventHandler(this.PictureBox_Close_MouseLeave);
             this.Button_Prev.Click += new System.EventHandler(this.Button_Prev_Click);
             this.Button_Prev.MouseEnter += new System.EventHandler(this.PictureBox_Close_MouseEnter);
             // 
@@ -468,6 +471,7 @@ namespace CustomControls
             if (_loc_offset_y < -(Height / 2 - 19))
                 _loc_offset_y = -(Height / 2 - 19);
 
+            outline_path.Dispose();
             outline_path = new GraphicsPath();
             if (_loc_position == Positions.Left)
             {
@@ -519,14 +523,18 @@ namespace CustomControls
             outline_path.CloseFigure();
 
             Color c = Panel_Main.BackColor;
-            g.FillPath(new SolidBrush(c), outline_path);
+            SolidBrush brush = new SolidBrush(c);
+            g.FillPath(brush, outline_path);
             Color c2 = Color.DimGray;
-            g.DrawPath(new Pen(c2, 1.0f), outline_path);
+            Pen pen = new Pen(c2, 1.0f);
+            g.DrawPath(pen, outline_path);
 
             //double buffer, draw behind all controls
             e.Graphics.DrawImage(doubleBuffer, 0, 0);
             g.Dispose();
             doubleBuffer.Dispose();
+            brush.Dispose();
+            pen.Dispose();
         }
         #endregion
     }

@@ -406,6 +406,7 @@ namespace CustomControls
             if (dimensions.Height < 100)
                 dimensions.Height = 100;
 
+            g.Dispose();
             return dimensions;
         }
 
@@ -502,6 +503,8 @@ namespace CustomControls
             Label_Title.Text = popups[index].Title;
             Label_Text.Text = popups[index].Text;
 
+            Owner.Move -= new EventHandler(UpdatePosition);
+            Owner.Resize -= new EventHandler(UpdatePosition);
             Owner.Move += new EventHandler(UpdatePosition);
             Owner.Resize += new EventHandler(UpdatePosition);
 
@@ -542,6 +545,15 @@ namespace CustomControls
             Visible = false;
             Owner.Move -= new EventHandler(UpdatePosition);
             Owner.Resize -= new EventHandler(UpdatePosition);
+
+            foreach (HelpPopup popup in popups)
+            {
+                if (popup.Control != null)
+                {
+                    popup.Control.Move -= new EventHandler(UpdatePosition);
+                    popup.Control.Resize -= new EventHandler(UpdatePosition);
+                }
+            }
         }
         #endregion
 

@@ -87,6 +87,12 @@ namespace CustomControls.Tests
 			Ui.PumpUntil(() => popups.Bounds.Top == second.RectangleToScreen(second.ClientRectangle).Bottom - 1);
 			Assert.Equal(new int[] { 0, 1 }, shown);
 
+			Button prev = (Button)popups.Controls.Find("Button_Prev", true)[0];
+			Ui.Raise(prev, "OnMouseEnter", EventArgs.Empty);
+			Assert.Equal(Cursors.Hand, popups.Cursor);
+			Ui.Raise(prev, "OnMouseLeave", EventArgs.Empty);
+			Assert.Equal(Cursors.Default, popups.Cursor);
+
 			Click("Button_Prev");
 			Ui.PumpUntil(() => shown.Count == 3);
 			Assert.Equal(0, shown[2]);
@@ -101,6 +107,29 @@ namespace CustomControls.Tests
 			Assert.Equal(1, closed[0].Index);
 			Assert.False(closed[0].CheckState);
 			Assert.False(popups.Visible);
+
+			Point where = popups.Location;
+			owner.Left += 30;
+			Application.DoEvents();
+			Assert.Equal(where, popups.Location);
+		}
+
+		[Fact]
+		public void PausedPopupLeavesItsControlUntilResumed()
+		{
+			AddTour(HelpPopups.Positions.Left);
+			popups.Start();
+			Application.DoEvents();
+
+			popups.Pause();
+			Point where = popups.Location;
+			first.Height += 40;
+			Assert.Equal(where, popups.Location);
+
+			popups.Resume();
+			Assert.Equal(where.Y + 20, popups.Top);
+			first.Height += 40;
+			Assert.Equal(where.Y + 40, popups.Top);
 		}
 
 		[Fact]
