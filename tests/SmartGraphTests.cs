@@ -195,6 +195,25 @@ namespace CustomControls.Tests
 		}
 
 		[Fact]
+		public void ResizePaintAndMouseEventsReachSubscribers()
+		{
+			SmartGraph.SmartGraph graph = Graph();
+			string raised = "";
+			graph.Resize += delegate { raised += "resize "; };
+			graph.Paint += delegate { raised += "paint "; };
+			graph.MouseMove += delegate { raised += "move "; };
+			graph.MouseClick += delegate { raised += "click "; };
+			graph.MouseLeave += delegate { raised += "leave "; };
+
+			graph.Size = new Size(250, 150);
+			Ui.Render(graph).Dispose();
+			Ui.Raise(graph, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 5, 5, 0));
+			Ui.LeftClick(graph, 5, 5);
+			Ui.Raise(graph, "OnMouseLeave", EventArgs.Empty);
+			Assert.Equal("resize paint move click leave ", raised);
+		}
+
+		[Fact]
 		public void HoveringABarPopsUpItsInfoText()
 		{
 			Form form = new Form();

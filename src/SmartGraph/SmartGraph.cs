@@ -682,6 +682,7 @@ namespace CustomControls.SmartGraph {
                 try {
                     if (components != null)
                         components.Dispose();
+                    timer.Dispose();
                 } finally {
                     base.Dispose(true);
                 }
@@ -854,6 +855,8 @@ namespace CustomControls.SmartGraph {
                     }
                 }
 
+                if (_dataPopupPath != null)
+                    _dataPopupPath.Dispose();
                 _dataPopupPath = new System.Drawing.Drawing2D.GraphicsPath();
 
                 if (rect.X > x) {
@@ -939,18 +942,19 @@ namespace CustomControls.SmartGraph {
                 g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 
                 // fill in the popup rectangle with a tan color
-                g.FillPath(new SolidBrush(Color.Tan), _dataPopupPath);
+                g.FillPath(Brushes.Tan, _dataPopupPath);
 
                 // draw the popup rectangle
-                g.DrawPath(new Pen(Color.Black), _dataPopupPath);
+                g.DrawPath(Pens.Black, _dataPopupPath);
 
                 // draw the text
                 RectangleF rectF = rect;
-                g.DrawString(_data[_lastHoveredItem].InfoText, font, new SolidBrush(Color.Black), rectF);
+                g.DrawString(_data[_lastHoveredItem].InfoText, font, Brushes.Black, rectF);
 
                 _dataPopupState = true;
 
                 g.Dispose();
+                font.Dispose();
             }
 
             timer.Stop();
@@ -959,6 +963,7 @@ namespace CustomControls.SmartGraph {
         // checks whether the mouse pointer has entered a bar, setting
         // that bar to be highlighted, if it has the cursor also changes
         protected override void OnMouseMove(MouseEventArgs e) {
+            base.OnMouseMove(e);
             if (_graphDataCoordinates == null)
                 return;
 
@@ -1040,12 +1045,15 @@ namespace CustomControls.SmartGraph {
                         this._dataPopupPath.PathPoints, this._dataPopupPath.PathTypes);
                     
                     g.SetClip(popup);
-                    popup.Widen(new Pen(Color.Black, 1.5f));
+                    Pen pen = new Pen(Color.Black, 1.5f);
+                    popup.Widen(pen);
+                    pen.Dispose();
                     g.SetClip(popup, System.Drawing.Drawing2D.CombineMode.Union);
 
                     g.Clear(this.BackColor);
 
                     draw_graph(g);
+                    popup.Dispose();
                 }
             }
 
@@ -1077,6 +1085,7 @@ namespace CustomControls.SmartGraph {
         }
 
         protected override void OnMouseLeave(System.EventArgs e) {
+            base.OnMouseLeave(e);
 
             if (_lastHoveredItem >= 0) {
 
@@ -1101,6 +1110,7 @@ namespace CustomControls.SmartGraph {
         }
 
         protected override void OnMouseClick(MouseEventArgs e) {
+            base.OnMouseClick(e);
             if (_graphDataCoordinates == null)
                 return;
 
@@ -1151,7 +1161,9 @@ namespace CustomControls.SmartGraph {
                         this._dataPopupPath.PathPoints, this._dataPopupPath.PathTypes);
                     
                     g.SetClip(popup);
-                    popup.Widen(new Pen(Color.Black, 1.5f));
+                    Pen pen = new Pen(Color.Black, 1.5f);
+                    popup.Widen(pen);
+                    pen.Dispose();
                     g.SetClip(popup, System.Drawing.Drawing2D.CombineMode.Union);
 
                     draw_graph(g);
@@ -1175,12 +1187,14 @@ namespace CustomControls.SmartGraph {
 
         // redraws the graph when the size of the control has changed
         protected override void OnResize(EventArgs e) {
+            base.OnResize(e);
             this.draw_graph();
         }
 
         // OnPaint is called when the window is repainted, in this case the whole graph will be redrawn
         protected override void OnPaint(PaintEventArgs e) {
             this.draw_graph(e.Graphics);
+            base.OnPaint(e);
         }
 
         // clears the drawing area and redraws it from the internal storage
@@ -1199,6 +1213,11 @@ namespace CustomControls.SmartGraph {
 
             Pen blackPen = new Pen(Color.Black);
             SolidBrush brush = new SolidBrush(Color.SteelBlue);
+            SolidBrush titleBrush = new SolidBrush(_titleColor);
+            SolidBrush axisTitleBrush = new SolidBrush(_axisTitleColor);
+            SolidBrush axisLabelBrush = new SolidBrush(_axisLabelColor);
+            SolidBrush dataLabelBrush = new SolidBrush(_dataLabelColor);
+            Pen linePen = new Pen(this._lineColor, (float)this._lineSize);
 
             int i;
 
@@ -1380,16 +1399,16 @@ namespace CustomControls.SmartGraph {
             // draw a title at the top, centered on the graph                        
             format.Alignment = StringAlignment.Center;
 
-            outputGraphics.DrawString(this._title, this._titleFont, new SolidBrush(_titleColor),
+            outputGraphics.DrawString(this._title, this._titleFont, titleBrush,
                 _graphLeft + _graphWidth/2, 1, format);
 
-            outputGraphics.DrawLine(new Pen(Color.Black), _graphLeft - 2, _graphTop, _graphLeft - 2, _graphBottom);
+            outputGraphics.DrawLine(blackPen, _graphLeft - 2, _graphTop, _graphLeft - 2, _graphBottom);
 
             // draw y axis title
             outputGraphics.TranslateTransform(0, _graphTop + _graphHeight/ 2 );
             outputGraphics.RotateTransform(-90);
 
-            outputGraphics.DrawString(this._yAxisTitle, this._axisTitleFont, new SolidBrush(_axisTitleColor), 0, 0, format);
+            outputGraphics.DrawString(this._yAxisTitle, this._axisTitleFont, axisTitleBrush, 0, 0, format);
 
             // reset the transformation matrix
             outputGraphics.ResetTransform();
@@ -1401,7 +1420,7 @@ namespace CustomControls.SmartGraph {
                 float pos = _graphZero - _yTickMarks[i].pxDistance;
 
                 if (_showYAxisLabels) {
-                    outputGraphics.DrawString(_yTickMarks[i].Text, _axisLabelFont, new SolidBrush(_axisLabelColor),
+                    outputGraphics.DrawString(_yTickMarks[i].Text, _axisLabelFont, axisLabelBrush,
                         _graphLeft - 4, pos - _axisLabelFont.Height / 2 - 1, format);
                 }
 
@@ -1411,11 +1430,11 @@ namespace CustomControls.SmartGraph {
             }
 
             // draw X axis at zero
-            outputGraphics.DrawLine(new Pen(Color.Black), _graphLeft - 2, _graphZero, _graphLeft + _graphWidth + 2, _graphZero);
+            outputGraphics.DrawLine(blackPen, _graphLeft - 2, _graphZero, _graphLeft + _graphWidth + 2, _graphZero);
             
             // draw x axis title
             format.Alignment = StringAlignment.Center;
-            outputGraphics.DrawString(this._xAxisTitle, this._axisTitleFont, new SolidBrush(_axisTitleColor),
+            outputGraphics.DrawString(this._xAxisTitle, this._axisTitleFont, axisTitleBrush,
                     _graphLeft + _graphWidth / 2, this.Height - _axisTitleFont.Height - 2, format);
 
             int x = 0;
@@ -1445,7 +1464,7 @@ namespace CustomControls.SmartGraph {
                     }
 
                     if (this._xTickMarks[i].Major && _showXAxisLabels) {
-                        outputGraphics.DrawString(_data[i].Label, _axisLabelFont, new SolidBrush(_axisLabelColor), (float)x, _graphZero + 5, format);
+                        outputGraphics.DrawString(_data[i].Label, _axisLabelFont, axisLabelBrush, (float)x, _graphZero + 5, format);
                     }
 
                     if (_data[i].Value != GraphValue.InvalidValue) {
@@ -1495,10 +1514,10 @@ namespace CustomControls.SmartGraph {
                         if (labelSize.Width <= _barWidth * 1.1) {
                     
                             if (barHeight >= 0) {
-                                outputGraphics.DrawString(text, this._dataLabelFont, new SolidBrush(_dataLabelColor), bx + _barWidth / 2,
+                                outputGraphics.DrawString(text, this._dataLabelFont, dataLabelBrush, bx + _barWidth / 2,
                                     _graphZero - barHeight - _dataLabelFont.Height + 1, format);
                             } else {
-                                outputGraphics.DrawString(text, this._dataLabelFont, new SolidBrush(_dataLabelColor), bx + _barWidth / 2,
+                                outputGraphics.DrawString(text, this._dataLabelFont, dataLabelBrush, bx + _barWidth / 2,
                                     _graphZero - barHeight - 1, format);
                             }
                         } else {
@@ -1513,7 +1532,7 @@ namespace CustomControls.SmartGraph {
 
                             outputGraphics.RotateTransform(-90);
 
-                            outputGraphics.DrawString(text, this._dataLabelFont, new SolidBrush(_dataLabelColor), 0, 0, format);
+                            outputGraphics.DrawString(text, this._dataLabelFont, dataLabelBrush, 0, 0, format);
 
                             outputGraphics.ResetTransform();
                         }
@@ -1531,7 +1550,7 @@ namespace CustomControls.SmartGraph {
 
                     // draw the line to the next valid data point
                     if ((this._graphType & SmartGraphType.Line) != 0 && nY != -1) {
-                        outputGraphics.DrawLine(new Pen(this._lineColor, (float)this._lineSize), x, oY, nX, nY);
+                        outputGraphics.DrawLine(linePen, x, oY, nX, nY);
                     }
                 }
             }
@@ -1559,11 +1578,19 @@ namespace CustomControls.SmartGraph {
             outputGraphics.Dispose();
             blackPen.Dispose();
             brush.Dispose();
+            titleBrush.Dispose();
+            axisTitleBrush.Dispose();
+            axisLabelBrush.Dispose();
+            dataLabelBrush.Dispose();
+            linePen.Dispose();
+            format.Dispose();
         }
 
         // clears and redraws the graph
         protected void draw_graph() {
-            this.draw_graph(this.CreateGraphics());
+            Graphics g = this.CreateGraphics();
+            this.draw_graph(g);
+            g.Dispose();
         }
 
         // returns the passed value as a formatted string
@@ -1583,6 +1610,9 @@ namespace CustomControls.SmartGraph {
             if (_showGridlines) {
                 Color alt = this._alternatingBackgroundColor;
                 Color col = this._backgroundColor;
+                SolidBrush altBrush = new SolidBrush(alt);
+                SolidBrush colBrush = new SolidBrush(col);
+                Pen gridPen = new Pen(_gridlineColor);
                 for (int i = 0; i < _yTickMarks.Length; i++) {
                     int pos = _graphZero - this._yTickMarks[this._yTickMarks.Length - 1 - i].pxDistance;
 
@@ -1594,32 +1624,37 @@ namespace CustomControls.SmartGraph {
                             this._graphHeight / (this._yTickMarks.Length - 1) + 1 );
 
                         if (i % 2 != 0) {
-                            g.FillRectangle(new SolidBrush(alt), rect);
+                            g.FillRectangle(altBrush, rect);
                         } else {
-                            g.FillRectangle(new SolidBrush(col), rect);
+                            g.FillRectangle(colBrush, rect);
                         }
                     }
 
-                    g.DrawLine(new Pen(_gridlineColor), _graphLeft - 2, pos, _graphRight + 2, pos);
+                    g.DrawLine(gridPen, _graphLeft - 2, pos, _graphRight + 2, pos);
                 }
 
                 if ((this._graphType & SmartGraphType.Dot) != 0 || (this._graphType & SmartGraphType.Line) != 0) {
                     for (int i = 0; i < _xTickMarks.Length; i++) {
                         if (this._xTickMarks[i].Major) {
                             int x = this._graphLeft + this._xTickMarks[i].pxDistance;
-                            g.DrawLine(new Pen(_gridlineColor), x, this._graphTop, x, this._graphBottom);
+                            g.DrawLine(gridPen, x, this._graphTop, x, this._graphBottom);
                         }
                     }
                 }
 
-                g.DrawLine(new Pen(_gridlineColor), _graphRight + 2, _graphTop, _graphRight + 2, _graphBottom);
+                g.DrawLine(gridPen, _graphRight + 2, _graphTop, _graphRight + 2, _graphBottom);
+                altBrush.Dispose();
+                colBrush.Dispose();
+                gridPen.Dispose();
             } else {
                 Rectangle rect = new Rectangle(_graphLeft - 2, _graphTop, _graphWidth + 4, _graphHeight);
-                g.FillRectangle(new SolidBrush(this._backgroundColor), rect);
+                SolidBrush brush = new SolidBrush(this._backgroundColor);
+                g.FillRectangle(brush, rect);
+                brush.Dispose();
             }
 
             if (_showGraphBorder) {
-                g.DrawRectangle(new Pen(Color.Black), this._graphLeft - 2, this._graphTop, this._graphWidth + 4, this._graphHeight);
+                g.DrawRectangle(Pens.Black, this._graphLeft - 2, this._graphTop, this._graphWidth + 4, this._graphHeight);
             }
         }
 
@@ -1656,6 +1691,7 @@ namespace CustomControls.SmartGraph {
 
             int nX = 0;
             int nY = 0;
+            Pen pen = new Pen(this._trendlineColor, (float)this._trendlineLineSize);
 
             // draw all the lines between generated points
             for (int i = 0; i < this._bestCurveData.Length; i++)
@@ -1671,8 +1707,9 @@ namespace CustomControls.SmartGraph {
                         * this._graphHeight / this._yExtent);
                 }
 
-                g.DrawLine(new Pen(this._trendlineColor, (float)this._trendlineLineSize), x, y, nX, nY);
+                g.DrawLine(pen, x, y, nX, nY);
             }
+            pen.Dispose();
         }
 
         protected void draw_graph_bar(Graphics g, Rectangle rect, bool highlighted) {
@@ -1801,13 +1838,20 @@ namespace CustomControls.SmartGraph {
                 System.Drawing.Drawing2D.LinearGradientMode.Horizontal);
 
             g.FillPath(bGr, t1);
+            bGr.Dispose();
 
             bGr = new System.Drawing.Drawing2D.LinearGradientBrush(rect, s1, s2,
                 System.Drawing.Drawing2D.LinearGradientMode.Horizontal);
 
             g.FillPath(bGr, t2);
+            bGr.Dispose();
 
-            g.DrawPath(new Pen(_dataOutlineColor, 1.5f), path);
+            Pen pen = new Pen(_dataOutlineColor, 1.5f);
+            g.DrawPath(pen, path);
+            pen.Dispose();
+            path.Dispose();
+            t1.Dispose();
+            t2.Dispose();
         }
 
         protected void draw_graph_dot(Graphics g, Rectangle rect, bool highlighted) {
@@ -1817,7 +1861,9 @@ namespace CustomControls.SmartGraph {
             elliClip.AddEllipse(clipRect);
             g.SetClip(elliClip);
 
-            elliClip.Widen(new Pen(Color.Black, (float)(0.92 + this._dotRadius / 22.0)));
+            Pen clipPen = new Pen(Color.Black, (float)(0.92 + this._dotRadius / 22.0));
+            elliClip.Widen(clipPen);
+            clipPen.Dispose();
             g.SetClip(elliClip, System.Drawing.Drawing2D.CombineMode.Union);
             g.Clear(this.BackColor);
 
@@ -1841,8 +1887,13 @@ namespace CustomControls.SmartGraph {
             Color[] colors = new Color[1] { base_color };
             pthGrBrush.SurroundColors = colors;
             g.FillPath(pthGrBrush, path);
+            pthGrBrush.Dispose();
 
-            g.DrawPath(new Pen(_dataOutlineColor, 1.5f), path);
+            Pen pen = new Pen(_dataOutlineColor, 1.5f);
+            g.DrawPath(pen, path);
+            pen.Dispose();
+            path.Dispose();
+            elliClip.Dispose();
         }
     }
 }
